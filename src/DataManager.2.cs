@@ -28,6 +28,7 @@ public class DataManager : MonoBehaviour
     private string LogListString;
 
     public GameObject missURL;
+    public string dataServiceURL = "https://script.google.com/macros/s";
 
     private JsonData myJson;
     private JsonData myAssetJson;
@@ -189,7 +190,7 @@ public class DataManager : MonoBehaviour
 
     IEnumerator ResourceURLUserLoad()
     {
-        string url = "https://script.google.com/macros/s/SCRIPT_ID_USER/exec";
+        string url = dataServiceURL + "/SCRIPT_ID_USER/exec";
         WWW www = new WWW(url);
 
         yield return www;
@@ -206,7 +207,7 @@ public class DataManager : MonoBehaviour
     }
     IEnumerator ResourceURLTimeLoad()
     {
-        string url = "https://script.google.com/macros/s/SCRIPT_ID_TIME/exec";
+        string url = dataServiceURL + "/SCRIPT_ID_TIME/exec";
         WWW www = new WWW(url);
         yield return www;
         if (www.error == null)
@@ -222,7 +223,7 @@ public class DataManager : MonoBehaviour
     }
     IEnumerator ResourceURLChrLoad()
     {
-        string url = "https://script.google.com/macros/s/SCRIPT_ID_CHARACTER/exec";
+        string url = dataServiceURL + "/SCRIPT_ID_CHARACTER/exec";
         WWW www = new WWW(url);
         yield return www;
         if (www.error == null)
@@ -239,7 +240,7 @@ public class DataManager : MonoBehaviour
 
     IEnumerator ResourceURLCollectLoad()
     {
-        string url = "https://script.google.com/macros/s/SCRIPT_ID_COLLECTION/exec";
+        string url = dataServiceURL + "/SCRIPT_ID_COLLECTION/exec";
         WWW www = new WWW(url);
         yield return www;
         if (www.error == null)
@@ -256,7 +257,7 @@ public class DataManager : MonoBehaviour
 
     IEnumerator ResourceURLMyCollectLoad()
     {
-        string url = "https://script.google.com/macros/s/SCRIPT_ID_MY_COLLECTION/exec";
+        string url = dataServiceURL + "/SCRIPT_ID_MY_COLLECTION/exec";
         WWW www = new WWW(url);
         yield return www;
         if (www.error == null)
@@ -272,7 +273,7 @@ public class DataManager : MonoBehaviour
     }
     IEnumerator ResourceURLQuestLoad()
     {
-        string url = "https://script.google.com/macros/s/SCRIPT_ID_QUEST/exec";
+        string url = dataServiceURL + "/SCRIPT_ID_QUEST/exec";
         WWW www = new WWW(url);
         yield return www;
         if (www.error == null)

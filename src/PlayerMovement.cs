@@ -1101,7 +1101,7 @@ public class PlayerMovement : MonoBehaviour
         if (!gameMgr.BonusStage)
         {
             isDead = true;
-            OnPlayerDie();
+            OnPlayerDie?.Invoke();
         }
 
         anim.SetTrigger("isDead");

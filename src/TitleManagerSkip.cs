@@ -37,4 +37,10 @@ public class TitleManagerSkip : MonoBehaviour
     {
         btnTabToStart.SetActive(true);
     }
+
+    // "tap to start": GameManager sets the lobby up once it has loaded.
+    public void OnTabToStart()
+    {
+        SceneManager.LoadScene("Lobby");
+    }
 }

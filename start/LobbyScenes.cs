@@ -1,0 +1,324 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The Title, TitleSkip and Lobby scenes, built in code with placeholder art (empty sprites, silent
+// clips, plain materials). The managers kept across scenes wake in Title; the lobby-only ones whose
+// Start reads the loaded data (or finds lobby objects) come with the first Lobby and are kept from
+// then on, so a later Lobby builds them no more.
+public static partial class Scenes
+{
+    // Where DataManager fetches the six sheets (set by Program before Title loads).
+    public static string DataUrl;
+
+    static GameObject Go(string name, GameObject parent, bool active = true)
+    {
+        GameObject go = Obj(name, parent);
+        go.SetActive(active);
+        return go;
+    }
+
+    static Image Img(string name, GameObject parent)
+    {
+        Image i = Add<Image>(name, parent);
+        i.sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+        return i;
+    }
+
+    static Button Btn(string name, GameObject parent, string label = null)
+    {
+        Image i = Img(name, parent);
+        Button b = i.gameObject.AddComponent<Button>();
+        b.targetGraphic = i;
+        if (label != null) Txt("Text", i.gameObject, label);
+        return b;
+    }
+
+    static Slider Sld(string name, GameObject parent)
+    {
+        return Add<Slider>(name, parent);
+    }
+
+    static Toggle Tgl(string name, GameObject parent, bool on = false)
+    {
+        Toggle t = Add<Toggle>(name, parent);
+        t.isOn = on;
+        return t;
+    }
+
+    static T[] Many<T>(int n, System.Func<int, T> make)
+    {
+        T[] a = new T[n];
+        for (int i = 0; i < n; i++) a[i] = make(i);
+        return a;
+    }
+
+    static AudioClip Clip(string name = "silent")
+    {
+        return AudioClip.Create(name, 22050, 1, 44100, false); // half a second of silence
+    }
+
+    static AudioClip[] Clips(int n) { return Many(n, i => Clip()); }
+
+    static Text[] Timer(string name, GameObject parent)
+    {
+        return new[] { Txt(name + "H", parent), Txt(name + "M", parent), Txt(name + "S", parent) };
+    }
+
+    // ---------------------------------------------------------------- Title
+    static void Title()
+    {
+        DataManager data = Add<DataManager>("DataManager");
+        data.dataServiceURL = DataUrl ?? data.dataServiceURL;
+        data.missURL = Txt("missURL", data.gameObject, "Check the network connection and restart.").gameObject;
+
+        Add<URLLoaderManager>("URLLoaderManager");
+        Add<DDOL>("DDOL");
+        Add<TestGC>("TestGC");
+        Add<FrameCheck>("FrameCheck");
+
+        SoundManager sound = Add<SoundManager>("SoundManager");
+        for (int i = 0; i < 16; i++)
+            sound.PlayerAttackSounds.Add(new CharacterSoundPlays { ID = i, ChrSound = Clips(8) });
+        for (int i = 0; i < 4; i++)
+            sound.BossMobAttackSounds.Add(new BossMonsterSoundPlays { mobID = i, BossSound = Clips(8) });
+        sound.titleBgAudio = Clip("title");
+        sound.environmentAudio = Clip("environment");
+        sound.uiButton = Clips(12);
+        sound.uiSlider = Clip();
+        sound.uiReward = Clip();
+        sound.uiUsePayment = Clips(12);
+        sound.roulettAudio = Clips(12);
+        sound.stageBgAudio = Clips(12);
+        sound.stageResult = Clips(12);
+        sound.playerAudio = Clips(12);
+        sound.monsterHitAudio = Clips(12);
+        sound.monsterAttackAudio = Clips(12);
+        sound.monsterProjectileAudio = Clips(12);
+        sound.bossSkillReadyAudio = Clip();
+        sound.comboSounds = Clips(12);
+        sound.stoneHitAudio = Clips(12);
+        sound.projectileAudio = Clips(12);
+        sound.monsterDieAudio = Clip();
+        sound.introAudio = Clip("intro");
+        sound.warningBgAudio = Clip();
+        sound.ItemAudio = Clips(12);
+        sound.trapLoopAudio = Clips(12);
+        sound.clockAudio = Clip();
+        sound.backgroundBgmObj = Obj("BackgroundBgm");
+        sound.uiButtonSoundObj = Obj("UIButtonSound");
+        sound.environmentSoundObj = Obj("EnvironmentSound");
+        Add<AudioSource>("UISoundSfx", sound.gameObject);
+
+        Add<DateTimeManager>("DateTimeManager");
+        Add<ADSManager>("ADSManager");
+        Add<InAppPurchaser>("InAppPurchaser");
+        Obj("UIManager").AddComponent<Animator>().gameObject.AddComponent<UIManager>();
+        Add<GameManager>("GameManager");
+        Add<PaymentManager>("PaymentManager");
+        Add<QuestManager>("QuestManager");
+        Add<AfterImageEffectCtrl>("AfterImageEffectCtrl");
+        PopupUI();
+        Add<GPG_Manger>("GPG_Manger"); // its Start signs in, and the answer refreshes the popup UI
+
+        TitleManager title = Add<TitleManager>("TitleManager");
+        title.btnSkip = Btn("btnSkip", title.gameObject, "SKIP").gameObject;
+        Txt("txtTitle", title.gameObject, "CUT MASTER");
+    }
+
+    // The lobby and result popups (PopupUICtrl), kept across scenes.
+    static void PopupUI()
+    {
+        PopupUICtrl p = Add<PopupUICtrl>("PopupUI");
+        GameObject g = p.gameObject;
+        p.anim = g.AddComponent<Animator>();
+        p.txtJewelCoin = Txt("txtJewelCoin", g);
+        p.txtUsePayChr = Txt("txtUsePayChr", g);
+        p.imgUsePayIcon = new[] { Img("imgPayCoin", g), Img("imgPayJewel", g) };
+        p.txtHealth = Txt("txtHealth", g);
+        p.txtAttack = Txt("txtAttack", g);
+        p.txtCritical = Txt("txtCritical", g);
+        p.inTxtHealth = Txt("inTxtHealth", g);
+        p.inTxtAttack = Txt("inTxtAttack", g);
+        p.inTxtCritical = Txt("inTxtCritical", g);
+        p.btnUpgrade = new[] { Btn("btnUpHealth", g), Btn("btnUpAttack", g), Btn("btnUpCritical", g) };
+        p.hpSlider = Sld("hpSlider", g);
+        p.attSlider = Sld("attSlider", g);
+        p.critSlider = Sld("critSlider", g);
+        p.inHpSlider = Sld("inHpSlider", g);
+        p.inAttSlider = Sld("inAttSlider", g);
+        p.inCritSlider = Sld("inCritSlider", g);
+        p.imgHpBar = Img("imgHpBar", g);
+        p.imgAttBar = Img("imgAttBar", g);
+        p.imgCritBar = Img("imgCritBar", g);
+        p.imgUpgrade = new[] { Img("imgUpHealth", g), Img("imgUpAttack", g), Img("imgUpCritical", g) };
+        p.txtWaveResult = Txt("txtWaveResult", g);
+        p.txtBestScore = Txt("txtBestScore", g);
+        p.txtTotalScore = Txt("txtTotalScore", g);
+        p.txtRewardCoin = Txt("txtRewardCoin", g);
+        p.txtStage = Txt("txtStage", g);
+        p.musicSlider = Sld("musicSlider", g);
+        p.soundSlider = Sld("soundSlider", g);
+        p.musicToggle = Tgl("musicToggle", g);
+        p.soundToggle = Tgl("soundToggle", g);
+        p.UserIsFirst = Tgl("UserIsFirst", g);
+        GameObject free = Go("objFreeRoulette", g), jewel = Go("objJewelRoulette", g);
+        Btn("btnFreeRoulette", free, "FREE");
+        Btn("btnJewelRoulette", jewel, "5");
+        p.btnRouletteObj = new[] { free, jewel };
+        p.btnRoulett = new[] { null, null, Btn("btnRouletteClose", g) }; // 0 and 1 are found in Start
+        p.txtStageCnt = Txt("txtStageCnt", g);
+        p.btnStageArrow = new[] { Btn("btnStageLeft", g, "<").gameObject, Btn("btnStageRight", g, ">").gameObject };
+        p.GGLog = new[] { Btn("btnSignIn", g, "Sign in").gameObject, Btn("btnSignOut", g, "Sign out").gameObject };
+    }
+
+    // ---------------------------------------------------------------- TitleSkip
+    static void TitleSkip()
+    {
+        TitleManagerSkip skip = Add<TitleManagerSkip>("TitleManagerSkip");
+        skip.btnTabToStart = Btn("btnTabToStart", skip.gameObject, "TAP TO START").gameObject;
+    }
+
+    // ---------------------------------------------------------------- Lobby
+    static void Lobby()
+    {
+        DataManager data = DataManager.instance;
+        int chrCount = data.myChr.Count;
+        List<Collection> coll = data.myCollection;
+
+        if (popupAcquireCtrl.instance == null) AcquirePopup(chrCount);
+        if (CollectionManager.instance == null)
+        {
+            CollectionManager cm = Add<CollectionManager>("CollectionManager");
+            foreach (Collection c in coll)
+            {
+                GameObject card = Obj("card_" + c.NAME, cm.gameObject);
+                cm.collect.Add(new Collect { blackImg = Img("blackImg", card), btn = Btn("btn", card),
+                    imgTheNew = Img("imgTheNew", card), mobName = c.NAME });
+            }
+        }
+        if (TotalScoreManager.instance == null) Add<TotalScoreManager>("TotalScoreManager");
+        if (PaymentCtrl.instance == null)
+        {
+            PaymentCtrl pay = Add<PaymentCtrl>("PaymentBar");
+            pay.anim = pay.gameObject.AddComponent<Animator>();
+            pay.txt = new[] { Txt("txtCoin", pay.gameObject), Txt("txtJewel", pay.gameObject) };
+        }
+
+        GameObject ui = Obj("UI_LOBBY", null, "UI_LOBBY");
+        ui.AddComponent<Animator>();
+        Add<TestDeveloperBtn>("TestDeveloperBtn", ui);
+
+        FreeBuffTimeCtrl buff = Add<FreeBuffTimeCtrl>("btnBuffCoin", ui);
+        buff.txtFreeBuffTimer = Timer("txtBuff", buff.gameObject);
+        buff.imgFreeBuff = new[] { Img("imgBuffReady", buff.gameObject), Img("imgBuffWait", buff.gameObject) };
+        buff.iconFreeBuff = Obj("iconBuffLock", buff.gameObject);
+
+        FreeJewelTimeCtrl jewel = Add<FreeJewelTimeCtrl>("btnFreeJewel", ui);
+        jewel.txtFreeJewelTimer = Timer("txtJewel", jewel.gameObject);
+        jewel.imgFreeJewel = new[] { Img("imgJewelReady", jewel.gameObject), Img("imgJewelWait", jewel.gameObject) };
+
+        FreeRouletteTimeCtrl rlt = Add<FreeRouletteTimeCtrl>("btnRoulette", ui);
+        rlt.txtFreeRouletteTimer = Timer("txtRoulette", rlt.gameObject);
+        rlt.imgFreeRoulette = Obj("imgFreeRoulette", rlt.gameObject);
+        rlt.rawImgOnFreeRoulett = Add<RawImage>("rawImgOnFreeRoulette", rlt.gameObject);
+
+        MeatTimeCtrl meat = Add<MeatTimeCtrl>("MeatTime", ui);
+        meat.txtMeatTime = Txt("txtMeatTime", meat.gameObject);
+        meat.txtMeatTimeMini = Txt("txtMeatTimeMini", meat.gameObject);
+        meat.txtMeatCount = Txt("txtMeatCount", meat.gameObject);
+        meat.txtMeatCountMini = Txt("txtMeatCountMini", meat.gameObject);
+
+        QuestAlarmCtrl alarm = Add<QuestAlarmCtrl>("QuestAlarm", ui);
+        alarm.imgQuest = new[] { Img("imgQuestBadge", alarm.gameObject), Img("imgCollectionBadge", alarm.gameObject) };
+
+        FreeRouletteCtrl wheel = Add<FreeRouletteCtrl>("Roulette", ui);
+        Obj("RouletteWheel", wheel.gameObject).AddComponent<Animator>();
+
+        ADSWaitForLoaded ads = Obj("ADS_LOADED", ui).AddComponent<Animator>().gameObject.AddComponent<ADSWaitForLoaded>();
+        ads.adsWaitBar = Txt("adsWaitBar", ads.gameObject, "Loading the video...").gameObject;
+
+        MobCollectionSpawnCtrl spawn = Add<MobCollectionSpawnCtrl>("collectionMobSpawn", ui);
+        spawn.mobPrefabs = Many(coll.Count, i => Prefab[coll[i].NAME]);
+
+        CharacterShop(ui, chrCount);
+    }
+
+    // The character carousel: buttons 300 apart on a panel that scrolls under a centre marker.
+    static void CharacterShop(GameObject ui, int n)
+    {
+        CharacterSelectCtrl s = Add<CharacterSelectCtrl>("CharacterSelect", ui);
+        GameObject g = s.gameObject;
+        s.center = Add<RectTransform>("center", g);
+        s.panel = Add<RectTransform>("chrPanel", g);
+        s.btn = Many(n, i =>
+        {
+            Image b = Btn("btnChr" + i, s.panel.gameObject).image;
+            b.GetComponent<RectTransform>().anchoredPosition = new Vector2(300 * i, 0);
+            return b;
+        });
+        s.blackImg = Many(n, i => Img("blackImg", s.btn[i].gameObject));
+        s.player = Many(n, i =>
+        {
+            GameObject m = Go("chrModel" + i, g, false);
+            Obj("root", m);
+            for (int k = 1; k <= 2; k++)
+                Obj("mesh" + k, m).AddComponent<SkinnedMeshRenderer>().material = new Material(Shader.Find("Standard"));
+            m.AddComponent<Animator>();
+            m.AddComponent<ChrAnimationPossess>();
+            return m;
+        });
+        s.btnPurchase = Btn("btnPurchase", g, "BUY");
+        s.btnStart = Btn("btnStart", g, "START");
+        s.imgPuchase = Img("imgPurchased", g);
+        s.txtChrPrice = Txt("txtChrPrice", g);
+        s.imgPriceIcon = new[] { Img("imgPriceCoin", g), Img("imgPriceJewel", g) };
+        s.imgBuyBox = Obj("imgBuyBox", g);
+        s.hpSlider = Sld("chrHpSlider", g);
+        s.attSlider = Sld("chrAttSlider", g);
+        s.critSlider = Sld("chrCritSlider", g);
+        s.hpSliderImg = Img("chrHpSliderImg", g);
+        s.attSliderImg = Img("chrAttSliderImg", g);
+        s.critSliderImg = Img("chrCritSliderImg", g);
+        s.btnUpgrade = Obj("btnUpgrade", g);
+        s.imgUpgradeStat = new[] { Img("imgUpHealth", g), Img("imgUpAttack", g), Img("imgUpCritical", g) };
+        s.btnUpgradeStat = new[] { Btn("btnUpHealth", g), Btn("btnUpAttack", g), Btn("btnUpCritical", g) };
+        s.txtCharacterName = Txt("txtCharacterName", g);
+        s.txtHpInfo = Txt("txtHpInfo", g);
+        s.txtAttInfo = Txt("txtAttInfo", g);
+        s.txtCritInfo = Txt("txtCritInfo", g);
+    }
+
+    // The reward, upgrade, roulette, package and ad popups (popupAcquireCtrl), kept across scenes.
+    static void AcquirePopup(int chrCount)
+    {
+        popupAcquireCtrl p = Add<popupAcquireCtrl>("PopupAcquire");
+        GameObject g = p.gameObject;
+        p.anim = g.AddComponent<Animator>();
+        p.txtCoin = Txt("txtRewardCoin", g);
+        p.txtQuestReward = Txt("txtQuestReward", g);
+        p.imgQuestRewardIcon = new[] { Img("imgQuestCoin", g), Img("imgQuestJewel", g) };
+        p.txtUseCoinUpgrade = Txt("txtUseCoinUpgrade", g);
+        p.txtRouletteReward = Txt("txtRouletteReward", g);
+        p.imgRouletteReward = new[] { Img("imgRltCoin", g), Img("imgRltJewel", g), Img("imgRltMeat", g) };
+        p.txtUpgradeCount = Txt("txtUpgradeCount", g);
+        p.btnUpgradePlus = new[] { Btn("btnPlus1", g, "+1"), Btn("btnPlus10", g, "+10"), Btn("btnPlus50", g, "+50") };
+        p.imgUpgradeType = new[] { Img("imgTypeHealth", g), Img("imgTypeAttack", g), Img("imgTypeCritical", g) };
+        p.upgradeInfo = new[] { Obj("infoHealth", g), Obj("infoAttack", g), Obj("infoCritical", g) };
+        p.chrIconObj = Many(chrCount, i => Obj("chrIcon" + i, g));
+        p.sliderChrStatInfo = new[] { Sld("sliderStatNow", g), Sld("sliderStatNext", g) };
+        p.chrStatInfo = new[] { Txt("txtStatNow", g), Txt("txtStatNext", g) };
+        p.txtPackPriceMessage = Txt("txtPackPrice", g);
+        p.imgPackType = new[] { Img("imgPackCoin", g), Img("imgPackJewel", g) };
+        p.txtJewelPackCoin = Txt("txtJewelPackCoin", g);
+        p.txtJewelPackJewel = Txt("txtJewelPackJewel", g);
+        p.txtJewelPackMeat = Txt("txtJewelPackMeat", g);
+        p.btnAgree = new[] { Btn("btnAgreeBuy", g, "BUY") };
+        p.togleAgree = Tgl("togleAgree", g);
+        p.togleAgree.onValueChanged.AddListener(on => p.AgreeCheck(p.togleAgree));
+        p.imgCollRewardCoin = Img("imgCollRewardCoin", g);
+        p.txtCollectName = Txt("txtCollectName", g);
+        p.txtASDType = Txt("txtADSType", g);
+        p.imgADSReward = new[] { Obj("imgAdsJewel", g), Obj("imgAdsRoulette", g), Obj("imgAdsBuff", g) };
+    }
+}
