@@ -135,13 +135,13 @@ public class CharacterSelectCtrl : MonoBehaviour
                 if(DataManager.instance.myChr[i].Possession == "KEEP")
                 {
                     blackImg[i].enabled = false;
-                    player[i].transform.GetChild(1).GetComponentInChildren<SkinnedMeshRenderer>().material.color = Color.white;
-                    player[i].transform.GetChild(2).GetComponentInChildren<SkinnedMeshRenderer>().material.color = Color.white;
+                    player[i].transform.GetChild(1).GetComponentInChildren<SkinnedMeshRenderer>(true).material.color = Color.white;
+                    player[i].transform.GetChild(2).GetComponentInChildren<SkinnedMeshRenderer>(true).material.color = Color.white;
                 }
                 else
                 {
-                    player[i].transform.GetChild(1).GetComponentInChildren<SkinnedMeshRenderer>().material.color = Color.black;
-                    player[i].transform.GetChild(2).GetComponentInChildren<SkinnedMeshRenderer>().material.color = Color.black;
+                    player[i].transform.GetChild(1).GetComponentInChildren<SkinnedMeshRenderer>(true).material.color = Color.black;
+                    player[i].transform.GetChild(2).GetComponentInChildren<SkinnedMeshRenderer>(true).material.color = Color.black;
                 }
             }
 

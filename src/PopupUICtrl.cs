@@ -144,7 +144,7 @@ public class PopupUICtrl : MonoBehaviour
 
         // 프리룰렛 버튼으로 활성,비활성화
         btnRoulett[0] = btnRouletteObj[0].GetComponentInChildren<Button>();
-        btnRoulett[1] = btnRouletteObj[1].GetComponentInChildren<Button>();
+        btnRoulett[1] = btnRouletteObj[1].GetComponentInChildren<Button>(true);
         
 
         anim = GetComponent<Animator>();

@@ -29,7 +29,7 @@ public static partial class Scenes
 
     static ParticleSystem Ps(string name, GameObject parent) { return Add<ParticleSystem>(name, parent); }
 
-    static Material Mat() { return new Material(Shader.Find("Standard")); }
+    static Material Mat() { return new Material { name = "Placeholder" }; }
 
     static Transform At(string name, GameObject parent, float x, float z)
     {
@@ -44,8 +44,8 @@ public static partial class Scenes
         Transform[] ts = new Transform[n];
         for (int i = 0; i < n; i++)
         {
-            float a = i * Mathf.PI * 2f / n;
-            ts[i] = At(name + i, parent, Mathf.Cos(a) * r, Mathf.Sin(a) * r);
+            float a = i * System.MathF.PI * 2f / n;
+            ts[i] = At(name + i, parent, System.MathF.Cos(a) * r, System.MathF.Sin(a) * r);
         }
         return ts;
     }
@@ -121,7 +121,6 @@ public static partial class Scenes
         NavMeshAgent ag = C<NavMeshAgent>(p);
         ag.speed = 3.5f;
         C<CapsuleCollider>(p);
-        C<Rigidbody>(p).isKinematic = true;
 
         string chrName = "Character" + id;
         if (DataManager.instance != null && id < DataManager.instance.myChr.Count)
@@ -213,7 +212,7 @@ public static partial class Scenes
         MobKillCountCtrl kill = C<MobKillCountCtrl>(ui);
         kill.mobCountTxt = Txt("txtMobCount", ui);
         InGameUICtrl igu = C<InGameUICtrl>(ui);
-        int chrCount = DataManager.instance != null ? Mathf.Max(DataManager.instance.myChr.Count, id + 1) : id + 1;
+        int chrCount = DataManager.instance != null ? System.Math.Max(DataManager.instance.myChr.Count, id + 1) : id + 1;
         igu.chrIcon = new Image[chrCount];
         for (int i = 0; i < chrCount; i++) igu.chrIcon[i] = Add<Image>("imgChrIcon" + i, ui);
         igu.chrName = Txt("txtChrName", ui);
@@ -359,6 +358,12 @@ public static partial class Scenes
         pp.ChrProjectilePools = new List<GameObject>();
         pp.MobProjectilePools = new List<GameObject>();
         pp.BossProjectilePools = new List<GameObject>();
+
+        // A full-HP pickup lying in the map (item type 4 never times out; a wave clear hides it).
+        GameObject maxHp = Obj("itemMaxHp", map, "Item");
+        maxHp.transform.position = new Vector3(0f, 0f, -4f);
+        C<SphereCollider>(maxHp).isTrigger = true;
+        C<ItemCtrl>(maxHp).itemType = 4;
 
         // Sources the trap loops play on (SoundManager.TrapAudioSettings)
         Add<AudioSource>("TrapFanSound");
@@ -544,7 +549,7 @@ public static partial class Scenes
         {
             GameObject pr = Pre(i < 2 ? "mobProjectile" + i : "bossProjectile", "Projectile");
             C<SphereCollider>(pr).isTrigger = true;
-            C<Rigidbody>(pr).useGravity = false;
+            C<Rigidbody>(pr);
             MobProjectileCtrl mc = C<MobProjectileCtrl>(pr);
             mc.explosionColl = Coll<SphereCollider>("explosionColl", pr, "Projectile").gameObject;
             mc.minDmg = 30 + 30 * i; mc.maxDmg = 60 + 30 * i;

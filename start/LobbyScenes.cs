@@ -21,7 +21,7 @@ public static partial class Scenes
     static Image Img(string name, GameObject parent)
     {
         Image i = Add<Image>(name, parent);
-        i.sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+        i.sprite = new Sprite();
         return i;
     }
 
@@ -29,7 +29,7 @@ public static partial class Scenes
     {
         Image i = Img(name, parent);
         Button b = i.gameObject.AddComponent<Button>();
-        b.targetGraphic = i;
+        b.image = i;
         if (label != null) Txt("Text", i.gameObject, label);
         return b;
     }
@@ -39,10 +39,10 @@ public static partial class Scenes
         return Add<Slider>(name, parent);
     }
 
-    static Toggle Tgl(string name, GameObject parent, bool on = false)
+    static Toggle Tgl(string name, GameObject parent)
     {
         Toggle t = Add<Toggle>(name, parent);
-        t.isOn = on;
+        t.isOn = false;
         return t;
     }
 
@@ -55,7 +55,7 @@ public static partial class Scenes
 
     static AudioClip Clip(string name = "silent")
     {
-        return AudioClip.Create(name, 22050, 1, 44100, false); // half a second of silence
+        return new AudioClip { name = name, length = 0.5f }; // half a second of silence
     }
 
     static AudioClip[] Clips(int n) { return Many(n, i => Clip()); }
@@ -116,14 +116,12 @@ public static partial class Scenes
         Obj("UIManager").AddComponent<Animator>().gameObject.AddComponent<UIManager>();
         Add<GameManager>("GameManager");
         Add<PaymentManager>("PaymentManager");
-        Add<QuestManager>("QuestManager");
-        Add<AfterImageEffectCtrl>("AfterImageEffectCtrl");
         PopupUI();
         Add<GPG_Manger>("GPG_Manger"); // its Start signs in, and the answer refreshes the popup UI
 
         TitleManager title = Add<TitleManager>("TitleManager");
         title.btnSkip = Btn("btnSkip", title.gameObject, "SKIP").gameObject;
-        Txt("txtTitle", title.gameObject, "CUT MASTER");
+        Add<AfterImageEffectCtrl>("TitleCharacter"); // the title's character, with its after-image
     }
 
     // The lobby and result popups (PopupUICtrl), kept across scenes.
@@ -198,6 +196,14 @@ public static partial class Scenes
             }
         }
         if (TotalScoreManager.instance == null) Add<TotalScoreManager>("TotalScoreManager");
+        if (QuestManager.instance == null)
+        {
+            QuestManager q = Add<QuestManager>("QuestPanel");
+            int n = data.questList.Count;
+            q.txtQuestContent = Many(n, i => Txt("txtQuest" + i, q.gameObject));
+            q.txtQuestState = Many(n, i => Txt("txtQuestState" + i, q.gameObject));
+            q.btnQuestReward = Many(n, i => Btn("btnQuestReward" + i, q.gameObject));
+        }
         if (PaymentCtrl.instance == null)
         {
             PaymentCtrl pay = Add<PaymentCtrl>("PaymentBar");
@@ -239,7 +245,7 @@ public static partial class Scenes
         ads.adsWaitBar = Txt("adsWaitBar", ads.gameObject, "Loading the video...").gameObject;
 
         MobCollectionSpawnCtrl spawn = Add<MobCollectionSpawnCtrl>("collectionMobSpawn", ui);
-        spawn.mobPrefabs = Many(coll.Count, i => Prefab[coll[i].NAME]);
+        spawn.mobPrefabs = Many(coll.Count, i => Prefab[coll[i].NAME + "Model"]);
 
         CharacterShop(ui, chrCount);
     }
@@ -263,13 +269,13 @@ public static partial class Scenes
             GameObject m = Go("chrModel" + i, g, false);
             Obj("root", m);
             for (int k = 1; k <= 2; k++)
-                Obj("mesh" + k, m).AddComponent<SkinnedMeshRenderer>().material = new Material(Shader.Find("Standard"));
+                Obj("mesh" + k, m).AddComponent<SkinnedMeshRenderer>().material = new Material { name = "Placeholder" };
             m.AddComponent<Animator>();
             m.AddComponent<ChrAnimationPossess>();
             return m;
         });
-        s.btnPurchase = Btn("btnPurchase", g, "BUY");
-        s.btnStart = Btn("btnStart", g, "START");
+        s.btnPurchase = Btn("btnPurchase", g);
+        s.btnStart = Btn("btnStart", g);
         s.imgPuchase = Img("imgPurchased", g);
         s.txtChrPrice = Txt("txtChrPrice", g);
         s.imgPriceIcon = new[] { Img("imgPriceCoin", g), Img("imgPriceJewel", g) };
@@ -302,7 +308,7 @@ public static partial class Scenes
         p.txtRouletteReward = Txt("txtRouletteReward", g);
         p.imgRouletteReward = new[] { Img("imgRltCoin", g), Img("imgRltJewel", g), Img("imgRltMeat", g) };
         p.txtUpgradeCount = Txt("txtUpgradeCount", g);
-        p.btnUpgradePlus = new[] { Btn("btnPlus1", g, "+1"), Btn("btnPlus10", g, "+10"), Btn("btnPlus50", g, "+50") };
+        p.btnUpgradePlus = new[] { Btn("btnPlus1", g), Btn("btnPlus10", g), Btn("btnPlus50", g) };
         p.imgUpgradeType = new[] { Img("imgTypeHealth", g), Img("imgTypeAttack", g), Img("imgTypeCritical", g) };
         p.upgradeInfo = new[] { Obj("infoHealth", g), Obj("infoAttack", g), Obj("infoCritical", g) };
         p.chrIconObj = Many(chrCount, i => Obj("chrIcon" + i, g));
@@ -313,7 +319,7 @@ public static partial class Scenes
         p.txtJewelPackCoin = Txt("txtJewelPackCoin", g);
         p.txtJewelPackJewel = Txt("txtJewelPackJewel", g);
         p.txtJewelPackMeat = Txt("txtJewelPackMeat", g);
-        p.btnAgree = new[] { Btn("btnAgreeBuy", g, "BUY") };
+        p.btnAgree = new[] { Btn("btnAgreeBuy", g) };
         p.togleAgree = Tgl("togleAgree", g);
         p.togleAgree.onValueChanged.AddListener(on => p.AgreeCheck(p.togleAgree));
         p.imgCollRewardCoin = Img("imgCollRewardCoin", g);

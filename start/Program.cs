@@ -22,11 +22,11 @@ static class Program
     const int Port = 8377;
     const string Help = "commands: Type.Method [arg] (a button's handler, e.g. UIManager.OnLobbyUpgrade Health;"
         + " Object.member [arg] for a named object) | stick X Y | attack down|up | wait SECONDS | frames N"
-        + " | send OBJECT MESSAGE [OTHER|arg] | help | quit";
+        + " | send OBJECT MESSAGE [OTHER|arg] | key Escape | help | quit";
 
     static int Main(string[] args)
     {
-        CultureInfo.DefaultThreadCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         bool offline = args.Contains("--offline");
         string save = args.FirstOrDefault(a => !a.StartsWith("--")) ?? Environment.GetEnvironmentVariable("START_SAVE") ?? "save";
         Directory.CreateDirectory(save);
@@ -83,6 +83,11 @@ static class Program
         {
             case "wait": Host.RunSeconds(float.Parse(w[1])); return;
             case "frames": Host.RunFrames(int.Parse(w[1])); return;
+            case "key": // held for a few frames, then let go
+                KeyCode key = Enum.Parse<KeyCode>(w[1], true);
+                Host.KeysHeld.Add(key);
+                try { Host.RunFrames(3); } finally { Host.KeysHeld.Remove(key); }
+                return;
             case "stick": Call("PlayerMovement", "OnStickChanged", w[1] + "," + w[2]); return;
             case "attack": Call("PlayerMovement", w[1] == "up" ? "OnAttackUp" : "OnAttackDown", null); return;
             case "send":
@@ -136,7 +141,7 @@ static class Program
 
     static object Arg(Type t, string s)
     {
-        if (typeof(BaseEventData).IsAssignableFrom(t)) return new PointerEventData(EventSystem.current);
+        if (typeof(BaseEventData).IsAssignableFrom(t)) return new PointerEventData();
         if (s == null) return t.IsValueType ? Activator.CreateInstance(t) : null;
         if (t == typeof(string)) return s;
         if (t.IsEnum) return Enum.Parse(t, s, true);
@@ -144,6 +149,28 @@ static class Program
         if (t == typeof(GameObject)) return Find(s);
         if (typeof(Component).IsAssignableFrom(t)) return Find(s).GetComponent(t);
         return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+    }
+
+    // The popups are shown by animator parameters (no game code reads them back): print those the
+    // step set on the popup and lobby animators, then clear them so the next step shows its own.
+    static readonly string[] PopupOwners = { "PopupUICtrl", "popupAcquireCtrl", "StagePopupCtrl", "ADSWaitForLoaded" };
+    static readonly FieldInfo Parameters = typeof(Animator).GetField("parameters", BindingFlags.NonPublic | BindingFlags.Instance);
+
+    static void Popups()
+    {
+        if (Parameters == null) return;
+        StringBuilder sb = new StringBuilder();
+        foreach (GameObject go in Host.AllObjects)
+        {
+            Animator a = go.GetComponent<Animator>();
+            if (a == null || !(go.CompareTag("UI_LOBBY") || go.GetComponents<Component>().Any(c => PopupOwners.Contains(c.GetType().Name))))
+                continue;
+            var p = (Dictionary<string, object>)Parameters.GetValue(a);
+            string set = string.Join(" ", p.Where(kv => !(kv.Value is bool b) || b).Select(kv => kv.Value is bool ? kv.Key : kv.Key + "=" + kv.Value));
+            if (set.Length > 0) sb.Append(" [" + go.name + "] " + set);
+            p.Clear();
+        }
+        if (sb.Length > 0) Console.WriteLine("  popup:" + sb);
     }
 
     static object Value(string s)
@@ -170,8 +197,9 @@ static class Program
                 width += item.Length;
             }
         Console.WriteLine(sb);
+        Popups();
         PaymentManager pay = PaymentManager.instance;
-        if (pay != null)
+        if (pay != null && DataManager.instance != null && DataManager.instance.OnJsonLoad)
             Console.WriteLine("  coin " + pay.totalSaveCoin + "  jewel " + pay.totalSaveJewel + "  meat " + pay.totalSaveMeat);
     }
 }

@@ -165,7 +165,7 @@ namespace UnityEngine
             if (relativeTo == Space.Self) lr = lr * Quaternion.Euler(eulers);
             else rotation = Quaternion.Euler(eulers) * rotation;
         }
-        public void LookAt(Transform target) => LookAt(target.position);
+        public void LookAt(Transform target) { if (target) LookAt(target.position); }
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {

@@ -148,7 +148,7 @@ namespace UnityEngine
             get
             {
                 if (sharedMaterial == null) sharedMaterial = new Material { name = "Default-Material" };
-                if (!sharedMaterial.name.EndsWith(" (Instance)"))
+                if (!(sharedMaterial.name ?? "").EndsWith(" (Instance)"))
                     sharedMaterial = new Material { name = sharedMaterial.name + " (Instance)", color = sharedMaterial.color };
                 return sharedMaterial;
             }
