@@ -17,7 +17,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-static class Program
+public static class Program
 {
     const int Port = 8377;
     const string Help = "commands: Type.Method [arg] (a button's handler, e.g. UIManager.OnLobbyUpgrade Health;"
@@ -26,19 +26,10 @@ static class Program
 
     static int Main(string[] args)
     {
-        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-        bool offline = args.Contains("--offline");
-        string save = args.FirstOrDefault(a => !a.StartsWith("--")) ?? Environment.GetEnvironmentVariable("START_SAVE") ?? "save";
-        Directory.CreateDirectory(save);
-        Application.persistentDataPath = Path.GetFullPath(save);
-        if (offline) Application.internetReachability = NetworkReachability.NotReachable;
-        else if (!Listening(Port)) DataServer.Start(Port, Path.Combine(AppContext.BaseDirectory, "Data"));
-        Scenes.DataUrl = "http://127.0.0.1:" + Port;
-
-        Scenes.RegisterAll();
-        SceneManager.LoadScene("Title");
+        Boot(args.FirstOrDefault(a => !a.StartsWith("--")) ?? Environment.GetEnvironmentVariable("START_SAVE") ?? "save",
+            args.Contains("--offline"));
         Console.WriteLine(Help);
-        Step(() => Host.RunFrames(6));
+        Console.WriteLine(Step("frames 6"));
 
         string line;
         while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
@@ -47,14 +38,31 @@ static class Program
             if (line.Length == 0) continue;
             if (Console.IsInputRedirected) Console.WriteLine("> " + line);
             if (line == "quit") break;
-            if (line == "help") { Console.WriteLine(Help); continue; }
-            Step(() => Run(line));
+            Console.WriteLine(line == "help" ? Help : Step(line));
         }
+        Quit();
+        return 0;
+    }
 
+    // Plays Unity's start: a save folder, the data service (unless offline), the scenes, Title.
+    public static void Boot(string save, bool offline)
+    {
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        Host.Reset();
+        Directory.CreateDirectory(save);
+        Application.persistentDataPath = Path.GetFullPath(save);
+        Application.internetReachability = offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+        if (!offline && !Listening(Port)) DataServer.Start(Port, Path.Combine(AppContext.BaseDirectory, "Data"));
+        Scenes.DataUrl = "http://127.0.0.1:" + Port;
+        Scenes.RegisterAll();
+        SceneManager.LoadScene("Title");
+    }
+
+    public static void Quit()
+    {
         foreach (GameObject go in Host.AllObjects.ToList())
             go.SendMessage("OnApplicationQuit", SendMessageOptions.DontRequireReceiver);
         PlayerPrefs.Save();
-        return 0;
     }
 
     static bool Listening(int port)
@@ -63,16 +71,17 @@ static class Program
         catch (SocketException) { return false; }
     }
 
-    // Runs one command, a few frames after it, then prints the screen.
-    static void Step(Action command)
+    // Runs one command line, a few frames after it, and gives back what the screen then shows.
+    public static string Step(string line)
     {
-        try { command(); Host.RunFrames(6); }
+        string error = "";
+        try { Run(line); Host.RunFrames(6); }
         catch (Exception e)
         {
             if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-            Console.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
+            error = "error: " + e.GetType().Name + ": " + e.Message + "\n";
         }
-        Print();
+        return error + Screen();
     }
 
     static void Run(string line)
@@ -95,7 +104,7 @@ static class Program
                 if (w.Length < 4) target.SendMessage(w[2]);
                 else
                 {
-                    GameObject other = GameObject.Find(w[3]);
+                    GameObject other = w[2].StartsWith("OnTrigger") ? GameObject.Find(w[3]) : null;
                     target.SendMessage(w[2], other != null ? other.GetComponent<Collider>() : Value(w[3]));
                 }
                 return;
@@ -156,9 +165,8 @@ static class Program
     static readonly string[] PopupOwners = { "PopupUICtrl", "popupAcquireCtrl", "StagePopupCtrl", "ADSWaitForLoaded" };
     static readonly FieldInfo Parameters = typeof(Animator).GetField("parameters", BindingFlags.NonPublic | BindingFlags.Instance);
 
-    static void Popups()
+    static string Popups()
     {
-        if (Parameters == null) return;
         StringBuilder sb = new StringBuilder();
         foreach (GameObject go in Host.AllObjects)
         {
@@ -170,7 +178,7 @@ static class Program
             if (set.Length > 0) sb.Append(" [" + go.name + "] " + set);
             p.Clear();
         }
-        if (sb.Length > 0) Console.WriteLine("  popup:" + sb);
+        return sb.Length > 0 ? "\n  popup:" + sb : "";
     }
 
     static object Value(string s)
@@ -182,7 +190,7 @@ static class Program
     }
 
     // The texts on screen (active objects, enabled Text, not empty) and the balances.
-    static void Print()
+    static string Screen()
     {
         StringBuilder sb = new StringBuilder("  scene " + SceneManager.GetActiveScene().name + ":");
         int width = sb.Length;
@@ -196,10 +204,10 @@ static class Program
                 sb.Append(item);
                 width += item.Length;
             }
-        Console.WriteLine(sb);
-        Popups();
+        sb.Append(Popups());
         PaymentManager pay = PaymentManager.instance;
         if (pay != null && DataManager.instance != null && DataManager.instance.OnJsonLoad)
-            Console.WriteLine("  coin " + pay.totalSaveCoin + "  jewel " + pay.totalSaveJewel + "  meat " + pay.totalSaveMeat);
+            sb.Append("\n  coin " + pay.totalSaveCoin + "  jewel " + pay.totalSaveJewel + "  meat " + pay.totalSaveMeat);
+        return sb.ToString();
     }
 }

@@ -304,7 +304,8 @@ namespace UnityEngine
                 if (required) Debug.LogError("Trying to Invoke method: " + c.GetType().Name + "." + name + " couldn't be called.");
                 return false;
             }
-            Invoke(c, name, arg, hasArg);
+            // A message to a method that returns IEnumerator runs it as a coroutine, as Unity does.
+            if (Invoke(c, name, arg, hasArg) is IEnumerator e && c is MonoBehaviour mb && mb.gameObject.activeInHierarchy) mb.StartCoroutine(e);
             return true;
         }
     }
