@@ -98,11 +98,10 @@ public class popupAcquireCtrl : MonoBehaviour
     {
 
         // A quest with a nonzero coin reward pays coins and ignores jewels. A quest with neither
-        // reward shows nothing. Only a completed, unclaimed quest pays. The quest is saved before
-        // the currency is granted.
+        // reward shows nothing. The quest is saved before the currency is granted.
         for(int i = 0; i < DataManager.instance.questList.Count; i++)
         {
-            if(DataManager.instance.questList[i].QuestID == ID && DataManager.instance.questList[i].CompleteCount == 1 && DataManager.instance.questList[i].QuestComplete == "InComplete")
+            if(DataManager.instance.questList[i].QuestID == ID)
             {
                 if(DataManager.instance.questList[i].QuestRewardCoin != 0)
                 {

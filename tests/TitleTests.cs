@@ -1,0 +1,22 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TitleTests
+{
+    [Fact]
+    public void LaunchFetchesSavesEncryptedAndReadsBackOnTheNextRun()
+    {
+        string save = Game.ToLobby();
+        Assert.Equal("Lobby", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        string[] files = Directory.GetFiles(Path.Combine(save, ".CMReS2019Lannovel"));
+        Assert.Equal(6, files.Length);
+        Assert.All(files, f => Assert.DoesNotContain("{", File.ReadAllText(f)));
+
+        Game.Do("PaymentManager.CoinCountSave -1000");
+        Program.Quit();
+        Game.ToLobby(save);
+        Assert.Contains("coin 4000", Game.Do("frames 1"));
+    }
+}
