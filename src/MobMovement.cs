@@ -425,7 +425,6 @@ public class MobMovement : MonoBehaviour
                     if (isBoss)
                     {
                         gameMgr.isBossDie = true;
-                        isBoss = false;
                     }
 
                     // Keeps the active count from going below zero.

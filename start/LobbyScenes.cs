@@ -182,7 +182,7 @@ public static partial class Scenes
     {
         DataManager data = DataManager.instance;
         int chrCount = data.myChr.Count;
-        List<Collection> coll = data.myCollection;
+        List<Collection> coll = data.collection;
 
         if (popupAcquireCtrl.instance == null) AcquirePopup(chrCount);
         if (CollectionManager.instance == null)

@@ -19,4 +19,13 @@ public class TitleTests
         Game.ToLobby(save);
         Assert.Contains("coin 4000", Game.Do("frames 1"));
     }
+
+    [Fact]
+    public void FirstRunWithoutTheDataServiceShowsTheNetworkWarning()
+    {
+        Game.Boot(offline: true);
+        string screen = Game.Do("wait 8");
+        Assert.Contains("[missURL] Check the network connection and restart.", screen);
+        Assert.DoesNotContain("TAP TO START", screen);
+    }
 }

@@ -80,7 +80,8 @@ namespace UnityEngine
         }
     }
 
-    // A real HTTP GET in the background; a coroutine yielding it resumes once it is done.
+    // A real HTTP GET in the background (it fails at once with no network); a coroutine yielding it
+    // resumes once it is done.
     public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
@@ -98,6 +99,7 @@ namespace UnityEngine
             {
                 try
                 {
+                    if (Application.internetReachability == NetworkReachability.NotReachable) throw new HttpRequestException("no network");
                     using HttpResponseMessage r = await client.GetAsync(url);
                     bytes = await r.Content.ReadAsByteArrayAsync();
                     if (!r.IsSuccessStatusCode) error = (int)r.StatusCode + " " + r.ReasonPhrase;
