@@ -21,8 +21,9 @@ public static class Game
     public static string ToLobby(string save = null)
     {
         save = Boot(save);
-        Do("wait 8");
-        Assert.Contains("TAP TO START", Do("frames 1"));
+        string screen = Do("wait 8");
+        for (int i = 0; i < 10 && !screen.Contains("TAP TO START"); i++) screen = Do("wait 1");
+        Assert.Contains("TAP TO START", screen);
         Do("TitleManagerSkip.OnTabToStart");
         return save;
     }
