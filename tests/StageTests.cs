@@ -189,7 +189,9 @@ public class StageTests
         Assert.Contains("[txtWave] WAVE 2", Next());
 
         Do("StagePopupCtrl.OnClickWaveStart");
+        GoogleMobileAds.Api.MobileAds.Shown.Clear();
         Assert.Contains("[StagePopup] isFail", Do("wait 61")); // time over
+        Assert.Single(GoogleMobileAds.Api.MobileAds.Shown); // the game-over interstitial
         Do("StagePopupCtrl.OnClickResult");
         Assert.Contains("isUpgradeFail", Do("UIManager.OnUpgrade"));
         Do("UIManager.OnLobbyUpgrade Attack");

@@ -1,18 +1,15 @@
 // Stand-in for AdMob (GoogleMobileAds.Api). Not the real service: no ad is fetched or shown.
-// Events are raised synchronously from the call. A load makes the ad ready (or, with
-// MobileAds.NoFill set, fails through OnAdFailedToLoad); Show plays it through and records the
-// unit id in MobileAds.Shown; the ad is then spent until the next load.
+// Events are raised synchronously from the call. A load makes the ad ready; Show plays it through
+// and records the unit id in MobileAds.Shown; the ad is then spent until the next load.
 using System;
 using System.Collections.Generic;
-#pragma warning disable CS0067 // OnAdLeavingApplication: nobody leaves the app for a stand-in ad
+#pragma warning disable CS0067 // OnAdLeavingApplication, OnAdFailedToLoad: a stand-in ad neither leaves the app nor fails
 
 namespace GoogleMobileAds.Api
 {
     public static class MobileAds
     {
         public static string AppId { get; private set; }
-        /// <summary>When true, loads fail with "No fill".</summary>
-        public static bool NoFill;
         /// <summary>Unit ids of the ads shown, in order.</summary>
         public static readonly List<string> Shown = new List<string>();
 
@@ -50,7 +47,6 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            if (MobileAds.NoFill) { loadedUnit = null; OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" }); return; }
             loadedUnit = adUnitId;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
@@ -77,7 +73,7 @@ namespace GoogleMobileAds.Api
 
         public InterstitialAd(string adUnitId) => unitId = adUnitId;
 
-        public void LoadAd(AdRequest request) => loaded = !MobileAds.NoFill;
+        public void LoadAd(AdRequest request) => loaded = true;
 
         public bool IsLoaded() => loaded;
 

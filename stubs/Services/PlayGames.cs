@@ -1,6 +1,6 @@
 // Stand-in for Google Play Games (GooglePlayGames, GooglePlayGames.BasicApi) and Unity's Social API
 // (UnityEngine.Social, UnityEngine.SocialPlatforms). Not the real service: nothing leaves the
-// machine. Sign-in answers PlayGamesPlatform.SignInAnswer; every score, progress, increment and UI
+// machine. Sign-in succeeds; every score, progress, increment and UI
 // request sent while signed in is kept in the public lists on PlayGamesPlatform.
 using System;
 using System.Collections.Generic;
@@ -57,7 +57,7 @@ namespace GooglePlayGames
 
         public void Authenticate(Action<bool> callback)
         {
-            authenticated = PlayGamesPlatform.SignInAnswer;
+            authenticated = true;
             PlayGamesPlatform.Log("sign-in " + (authenticated ? "succeeded" : "failed"));
             callback?.Invoke(authenticated);
         }
@@ -65,8 +65,6 @@ namespace GooglePlayGames
 
     public class PlayGamesPlatform : ISocialPlatform
     {
-        /// <summary>What the next sign-in answers (true by default).</summary>
-        public static bool SignInAnswer = true;
         /// <summary>The records: what was sent while signed in, in order.</summary>
         public static readonly List<(string id, long score)> Scores = new List<(string, long)>();
         public static readonly List<(string id, double progress)> Progress = new List<(string, double)>();
