@@ -26,7 +26,7 @@ public class StageTests
     // time-out), up to the results of the first wave after which `at` holds.
     static void PlayUntil(Func<bool> at)
     {
-        while (true)
+        for (int wave = 0; wave < 40; wave++)
         {
             Do("StagePopupCtrl.OnClickWaveStart");
             Do(Gm.BonusStage ? "wait 31" : "MobKillCountCtrl.MonsterCount 100");
@@ -35,6 +35,7 @@ public class StageTests
             if (at()) return;
             Next();
         }
+        throw new Exception("never reached");
     }
 
     static string Next() => Do("UIManager.OnNextStage") + Do("wait 6");
@@ -167,6 +168,26 @@ public class StageTests
         GameObject coin = Host.AllObjects.First(o => o.name == "itemCoin(Clone)" && o.activeInHierarchy);
         Do("send " + coin.name + " OnTriggerEnter Player");
         Assert.Equal(coins + 4 * PaymentManager.instance.buffCoin, PaymentManager.instance.totalSaveCoin);
+    }
+
+    [Fact]
+    public void TheLastStageEndsWithTheAllClearMessage()
+    {
+        Game.ToLobby();
+        Do("DataManager.SaveUserStageClear 7");
+        Assert.Contains("[txtStageCnt] #8 Stage", Do("UIManager.OnStartPopup"));
+        Do("UIManager.OnStartBtn");
+        Do("wait 6");
+        PlayUntil(() => Gm.waveStep > 3);
+        Next(); // the last boss
+        Do("StagePopupCtrl.OnClickWaveStart");
+        Do("send Player Skill02ColliderCheck 100");
+        for (int i = 0; i < 200 && !Gm.BossStageClear; i++) Do("send BOSSWastebasket(Clone) OnTriggerEnter collSkill02");
+        Do("StagePopupCtrl.OnClickResult");
+        Next();
+        PlayUntil(() => Gm.BonusStageClear);
+        Assert.Contains("isAllClear", Do("UIManager.OnNextStage"));
+        Assert.True(Gm.allStageClear);
     }
 
     [Fact]
