@@ -127,6 +127,7 @@ public static partial class Scenes
             chrName = DataManager.instance.myChr[id].ChrName;
         GameObject model = Obj(chrName, p);
         C<SkinnedMeshRenderer>(model).sharedMaterial = Mat();
+        C<AfterImageEffectCtrl>(model); // the after-image trail of the special skill
 
         // Hit colliders switched on by the animation events (tags are what monsters check).
         GameObject[] normal = { Coll<BoxCollider>("collNormal0", p, "chrNormal").gameObject, Coll<BoxCollider>("collNormal1", p, "chrNormal").gameObject };

@@ -108,6 +108,8 @@ public class StageTests
 
         // The special: the gauge starts full; the button empties it and its colliders hit.
         Do("PlayerMovement.OnSkillSpAttack");
+        Assert.True(AfterImageEffectCtrl.instance.afterImgEffect); // its after-image trail runs
+        Assert.Contains(Host.AllObjects, o => o.name.EndsWith("AfterImage"));
         Do("send Player SkillSpColliderCheck 1");
         Hit("collSkillSp0");
         Assert.True(LastDamage().dmg >= 3 * 100 + 272);
