@@ -26,7 +26,7 @@ public class PaymentManager : MonoBehaviour
     public int totalUpgradeAtt;
     public int totalUpgradeCrit;
 
-    // Coins per step; the steps are 100 health, 50 attack and 1 critical (DataManager.Enchant).
+    // Coins per upgrade step.
     int upgradeCostHp = 100;
     int upgradeCostAtt = 100;
     int upgradeCostCrit = 200;
@@ -171,36 +171,22 @@ public class PaymentManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Pays for upgradeCount steps of the stat, never more than the steps left to its maximum, and
-    /// raises it. A stat already at its maximum costs nothing and is left alone.
+    /// Pays for upgradeCount steps of the stat (the popup has already capped them at its maximum)
+    /// and raises it. A stat already at its maximum costs nothing and is left alone.
     /// </summary>
     public void UpgradeCharacter(string stat)
     {
         CharacterList chr = DataManager.instance.myChr[int.Parse(DataManager.instance.selectID)];
-        int stepsLeft = 0;
-        int cost = 0;
+        bool atMax = stat == "Health" ? chr.Health >= chr.MaxHealth
+            : stat == "Attack" ? chr.Attack >= chr.MaxAttack : chr.Critical >= chr.MaxCritical;
 
-        if (stat == "Health")
-        {
-            stepsLeft = (chr.MaxHealth - chr.Health + 99) / 100;
-        }
-        else if (stat == "Attack")
-        {
-            stepsLeft = (chr.MaxAttack - chr.Attack + 49) / 50;
-        }
-        else if (stat == "Critical")
-        {
-            stepsLeft = chr.MaxCritical - chr.Critical;
-        }
-
-        upgradeCount = Mathf.Min(upgradeCount, stepsLeft);
-        if (upgradeCount <= 0)
+        if (atMax)
         {
             return;
         }
 
         UpgradeCharacterCheck(stat);
-        cost = stat == "Health" ? totalUpgradeHp : stat == "Attack" ? totalUpgradeAtt : totalUpgradeCrit;
+        int cost = stat == "Health" ? totalUpgradeHp : stat == "Attack" ? totalUpgradeAtt : totalUpgradeCrit;
 
         if (totalSaveCoin >= cost)
         {

@@ -7,8 +7,8 @@ using UnityEngine.UI;
 // placeholder art, as the Unity editor would have laid them out.
 public static partial class Scenes
 {
-    // name -> prefab. Prefabs sit, active, under one inactive root kept across scene loads, so they
-    // never wake but their copies do (as Unity prefab assets).
+    // name -> prefab: engine assets (Host.Asset) that never wake and outlive scene loads; their
+    // copies do wake.
     public static readonly Dictionary<string, GameObject> Prefab = new Dictionary<string, GameObject>();
     static GameObject prefabRoot;
 
@@ -69,7 +69,6 @@ public static partial class Scenes
 
     static void LoadBossScene()
     {
-        Prefabs();
         GameObject root = Obj("BossAppear");
         Camera cam = Add<Camera>("BossAppearCamera", root);
         BossAppearCtrl b = C<BossAppearCtrl>(root);
@@ -90,7 +89,6 @@ public static partial class Scenes
 
     static void Ingame()
     {
-        Prefabs(); // again after a Host.Reset
         int id = SelectedId();
         // Kept across scenes once made; made here when the run did not start from the title.
         if (EffectManager.instance == null) EffectMgr();
@@ -239,7 +237,7 @@ public static partial class Scenes
         // Buttons (TouchButton is a root, so "TouchButton/btnEnergy" resolves either way)
         GameObject touch = Obj("TouchButton");
         C<Animator>(touch);
-        TouchBtn(touch, "btnAttack");
+        Btn("btnAttack", touch);
         CoolButton(touch, "btnSkill01", 5f);
         CoolButton(touch, "btnSkill02", 8f);
         CoolButton(touch, "btnDash", 3f);
@@ -269,16 +267,9 @@ public static partial class Scenes
         }
     }
 
-    static Button TouchBtn(GameObject parent, string name)
-    {
-        Button b = Add<Button>(name, parent);
-        C<Image>(b.gameObject);
-        return b;
-    }
-
     static Button CoolButton(GameObject parent, string name, float coolTime)
     {
-        Button b = TouchBtn(parent, name);
+        Button b = Btn(name, parent);
         SkillCoolTime s = C<SkillCoolTime>(b.gameObject);
         s.coolTime = coolTime;
         s.btn = b;
@@ -461,10 +452,7 @@ public static partial class Scenes
     static void Prefabs()
     {
         if (prefabRoot != null) return;
-        Prefab.Clear();
-        prefabRoot = new GameObject("Prefabs");
-        Object.DontDestroyOnLoad(prefabRoot);
-        prefabRoot.SetActive(false);
+        prefabRoot = Host.Asset(new GameObject("Prefabs"));
 
         // Effects: a ParticleSystem on the root (EffectPool/EffectManager read it there).
         foreach (string n in new[] { "dmgEffect01", "chrDmgEffect01", "itemStoneHit01", "mobProjectileEff01" })

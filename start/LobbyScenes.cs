@@ -269,7 +269,7 @@ public static partial class Scenes
             GameObject m = Go("chrModel" + i, g, false);
             Obj("root", m);
             for (int k = 1; k <= 2; k++)
-                Obj("mesh" + k, m).AddComponent<SkinnedMeshRenderer>().material = new Material { name = "Placeholder" };
+                Obj("mesh" + k, m).AddComponent<SkinnedMeshRenderer>().material = Mat();
             m.AddComponent<Animator>();
             m.AddComponent<ChrAnimationPossess>();
             return m;

@@ -102,7 +102,10 @@ public static class Program
                 try { Host.RunFrames(3); } finally { Host.KeysHeld.Remove(key); }
                 return;
             case "stick": Call("PlayerMovement", "OnStickChanged", w[1] + "," + w[2]); return;
-            case "attack": Call("PlayerMovement", w[1] == "up" ? "OnAttackUp" : "OnAttackDown", null); return;
+            case "attack": // the attack button's pointer, through the EventTrigger the player wired on it
+                EventTrigger trigger = Find("btnAttack").GetComponent<EventTrigger>();
+                if (w[1] == "up") trigger.OnPointerUp(new PointerEventData()); else trigger.OnPointerDown(new PointerEventData());
+                return;
             case "send":
                 GameObject target = Find(w[1]);
                 if (w.Length < 4) target.SendMessage(w[2]);
@@ -167,7 +170,6 @@ public static class Program
     // The popups are shown by animator parameters (no game code reads them back): print those the
     // step set on the popup and lobby animators, then clear them so the next step shows its own.
     static readonly string[] PopupOwners = { "PopupUICtrl", "popupAcquireCtrl", "StagePopupCtrl", "ADSWaitForLoaded" };
-    static readonly FieldInfo Parameters = typeof(Animator).GetField("parameters", BindingFlags.NonPublic | BindingFlags.Instance);
 
     static string Popups()
     {
@@ -177,7 +179,7 @@ public static class Program
             Animator a = go.GetComponent<Animator>();
             if (a == null || !(go.CompareTag("UI_LOBBY") || go.GetComponents<Component>().Any(c => PopupOwners.Contains(c.GetType().Name))))
                 continue;
-            var p = (Dictionary<string, object>)Parameters.GetValue(a);
+            Dictionary<string, object> p = Host.Parameters(a);
             string set = string.Join(" ", p.Where(kv => !(kv.Value is bool b) || b).Select(kv => kv.Value is bool ? kv.Key : kv.Key + "=" + kv.Value));
             if (set.Length > 0) sb.Append(" [" + go.name + "] " + set);
             p.Clear();

@@ -1,13 +1,13 @@
 // Replacement for the data web service (the six "https://script.google.com/macros/s/SCRIPT_ID_.../exec"
 // sheets DataManager fetches on a first run): an HTTP server on 127.0.0.1 answering
 // GET /SCRIPT_ID_xxx/exec with the JSON file SCRIPT_ID_xxx.json of a data folder, 404 otherwise.
-// Run: DataService PORT FOLDER   (or DataServer.Start(port, folder) in-process; Dispose stops it).
+// Run: DataService PORT FOLDER   (or DataServer.Start(port, folder) in-process).
 using System;
 using System.IO;
 using System.Net;
 using System.Threading;
 
-public class DataServer : IDisposable
+public class DataServer
 {
     static readonly string[] Sheets = { "SCRIPT_ID_USER", "SCRIPT_ID_TIME", "SCRIPT_ID_CHARACTER",
         "SCRIPT_ID_COLLECTION", "SCRIPT_ID_MY_COLLECTION", "SCRIPT_ID_QUEST" };
@@ -55,8 +55,6 @@ public class DataServer : IDisposable
         }
         ctx.Response.Close();
     }
-
-    public void Dispose() => listener.Close();
 
     static void Main(string[] args)
     {

@@ -1,7 +1,7 @@
 // Stand-in for Google Play Games (GooglePlayGames, GooglePlayGames.BasicApi) and Unity's Social API
 // (UnityEngine.Social, UnityEngine.SocialPlatforms). Not the real service: nothing leaves the
-// machine. Sign-in succeeds; every score, progress, increment and UI
-// request sent while signed in is kept in the public lists on PlayGamesPlatform.
+// machine. Sign-in succeeds; every score, progress, increment and UI request sent while signed
+// in is kept in the public lists on PlayGamesPlatform.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -58,8 +58,8 @@ namespace GooglePlayGames
         public void Authenticate(Action<bool> callback)
         {
             authenticated = true;
-            PlayGamesPlatform.Log("sign-in " + (authenticated ? "succeeded" : "failed"));
-            callback?.Invoke(authenticated);
+            PlayGamesPlatform.Log("sign-in succeeded");
+            callback?.Invoke(true);
         }
     }
 

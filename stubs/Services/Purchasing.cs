@@ -19,7 +19,7 @@ namespace UnityEngine.Purchasing
 
     public enum ProductType { Consumable, NonConsumable, Subscription }
     public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ProductUnavailable, PaymentDeclined, Unknown }
+    public enum PurchaseFailureReason { PurchasingUnavailable, PaymentDeclined, Unknown }
     public enum PurchaseProcessingResult { Complete, Pending }
 
     public static class AppleAppStore { public const string Name = "AppleAppStore"; }
@@ -30,20 +30,18 @@ namespace UnityEngine.Purchasing
         public static StandardPurchasingModule Instance() => new StandardPurchasingModule();
     }
 
-    public class IDs : IEnumerable<KeyValuePair<string, string>>
+    // A product's id in each store; one store stands in for them all, so the game's own id is used.
+    public class IDs : IEnumerable
     {
-        readonly Dictionary<string, string> byStore = new Dictionary<string, string>();
-        public void Add(string id, params string[] stores) { foreach (var s in stores) byStore[s] = id; }
-        public IEnumerator<KeyValuePair<string, string>> GetEnumerator() => byStore.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        readonly List<(string id, string[] stores)> ids = new List<(string, string[])>();
+        public void Add(string id, params string[] stores) => ids.Add((id, stores));
+        IEnumerator IEnumerable.GetEnumerator() => ids.GetEnumerator();
     }
 
     public class ProductDefinition
     {
         public string id { get; }
-        public string storeSpecificId { get; }
-        public ProductType type { get; }
-        public ProductDefinition(string id, string storeSpecificId, ProductType type) { this.id = id; this.storeSpecificId = storeSpecificId; this.type = type; }
+        public ProductDefinition(string id) => this.id = id;
     }
 
     public class Product
@@ -71,10 +69,9 @@ namespace UnityEngine.Purchasing
         internal readonly List<Product> products = new List<Product>();
         public static ConfigurationBuilder Instance(StandardPurchasingModule module) => new ConfigurationBuilder();
 
-        public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs = null)
+        public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            string storeId = storeIDs?.FirstOrDefault(s => s.Key == GooglePlay.Name).Value ?? id;
-            products.Add(new Product(new ProductDefinition(id, storeId, type)));
+            products.Add(new Product(new ProductDefinition(id)));
             return this;
         }
     }
@@ -91,7 +88,6 @@ namespace UnityEngine.Purchasing
     {
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
     }
 
     public interface IStoreExtension { }
@@ -109,8 +105,8 @@ namespace UnityEngine.Purchasing
     {
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            if (builder.products.Count == 0) listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
-            else { var store = new Store(listener, builder.products); listener.OnInitialized(store, store); }
+            var store = new Store(listener, builder.products);
+            listener.OnInitialized(store, store);
         }
 
         class Store : IStoreController, IExtensionProvider, IAppleExtensions
@@ -119,13 +115,10 @@ namespace UnityEngine.Purchasing
             public ProductCollection products { get; }
             public Store(IStoreListener listener, List<Product> list) { this.listener = listener; products = new ProductCollection(list); }
 
-            public void InitiatePurchase(string productId) => InitiatePurchase(products.WithID(productId));
-
             public void InitiatePurchase(Product product)
             {
-                StandInStore.Requests.Add(product?.definition.id);
-                if (product == null) listener.OnPurchaseFailed(null, PurchaseFailureReason.ProductUnavailable);
-                else if (StandInStore.AnswerPaid) listener.ProcessPurchase(new PurchaseEventArgs(product));
+                StandInStore.Requests.Add(product.definition.id);
+                if (StandInStore.AnswerPaid) listener.ProcessPurchase(new PurchaseEventArgs(product));
                 else listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
             }
 

@@ -40,9 +40,6 @@ namespace UnityEngine
         public void StopAllCoroutines() => Host.coroutines.RemoveAll(c => c.owner == this && c.Stop());
 
         public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Pending(this, methodName, Time.time + time, Time.frameCount));
-        public void CancelInvoke() => Host.invokes.RemoveAll(p => p.target == this);
-        public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(p => p.target == this && p.name == methodName);
-        public bool IsInvoking(string methodName) => Host.invokes.Exists(p => p.target == this && p.name == methodName);
     }
 
     public class YieldInstruction { }

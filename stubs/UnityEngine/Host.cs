@@ -57,6 +57,9 @@ namespace UnityEngine
         }
         internal static Object Resource(string path) => resources.TryGetValue(path, out Object o) ? o : null;
 
+        // What the scripts set on an animator (the host shows popups by it; no state machine runs).
+        public static Dictionary<string, object> Parameters(Animator a) => a.parameters;
+
         public static void RunFrames(int n) { for (int i = 0; i < n; i++) Frame(); }
         public static void RunSeconds(float seconds)
         {
@@ -78,7 +81,7 @@ namespace UnityEngine
                     if (c.live && !c.started && !c.destroyed)
                     {
                         c.started = true;
-                        if (Invoke(c, "Start", null, false) is IEnumerator e && c is MonoBehaviour mb && mb.gameObject.activeInHierarchy) mb.StartCoroutine(e);
+                        Call(c, "Start", null, false); // a Start that returns IEnumerator runs as a coroutine
                     }
                 Each("Update");
                 foreach (Coroutine co in coroutines.ToArray())

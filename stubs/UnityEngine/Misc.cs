@@ -36,7 +36,6 @@ namespace UnityEngine
     {
         class Store
         {
-            public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
             public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
         }
@@ -60,14 +59,12 @@ namespace UnityEngine
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(FilePath, JsonSerializer.Serialize(S));
         }
-        static void Remove(string key) { S.Ints.Remove(key); S.Floats.Remove(key); S.Strings.Remove(key); }
-        public static void SetInt(string key, int value) { Remove(key); S.Ints[key] = value; Save(); }
+        static void Remove(string key) { S.Floats.Remove(key); S.Strings.Remove(key); }
         public static void SetFloat(string key, float value) { Remove(key); S.Floats[key] = value; Save(); }
         public static void SetString(string key, string value) { Remove(key); S.Strings[key] = value; Save(); }
-        public static int GetInt(string key, int defaultValue = 0) => S.Ints.TryGetValue(key, out int v) ? v : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => S.Floats.TryGetValue(key, out float v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => S.Strings.TryGetValue(key, out string v) ? v : defaultValue;
-        public static bool HasKey(string key) => S.Ints.ContainsKey(key) || S.Floats.ContainsKey(key) || S.Strings.ContainsKey(key);
+        public static bool HasKey(string key) => S.Floats.ContainsKey(key) || S.Strings.ContainsKey(key);
     }
 
     public static class Resources
@@ -173,10 +170,9 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1f;
-        public bool isKinematic;
-        public void AddForce(Vector3 force) => velocity += force * (0.02f / mass);
-        void Update() { if (!isKinematic) transform.position += velocity * Time.deltaTime; }
+        // One fixed step (0.02 s) of the force on a unit mass.
+        public void AddForce(Vector3 force) => velocity += force * 0.02f;
+        void Update() => transform.position += velocity * Time.deltaTime;
     }
 
     public sealed class Camera : Behaviour
@@ -196,16 +192,14 @@ namespace UnityEngine
     // A store of parameters; no state machine or clips.
     public class Animator : Behaviour
     {
-        [NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        [NonSerialized] internal readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         static readonly AnimationClip placeholder = new AnimationClip { name = "Placeholder" };
         public float speed = 1f;
         public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters[name] = false;
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetInteger(string name, int value) => parameters[name] = value;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
         public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new[] { new AnimatorClipInfo { clip = placeholder } };
     }
@@ -262,8 +256,7 @@ namespace UnityEngine.AI
         public bool isStopped;
         [NonSerialized] bool hasPath;
         [NonSerialized] Vector3 target;
-        public Vector3 destination { get => hasPath ? target : transform.position; set => SetDestination(value); }
-        public bool SetDestination(Vector3 target) { this.target = target; hasPath = true; return true; }
+        public Vector3 destination { get => hasPath ? target : transform.position; set { target = value; hasPath = true; } }
         void Update()
         {
             if (!hasPath || isStopped) return;
