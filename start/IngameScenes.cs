@@ -237,7 +237,8 @@ public static partial class Scenes
         // Buttons (TouchButton is a root, so "TouchButton/btnEnergy" resolves either way)
         GameObject touch = Obj("TouchButton");
         C<Animator>(touch);
-        Btn("btnAttack", touch);
+        Btn("btnAttack", touch, null); // pressed and released through the EventTrigger the player wires
+        Btn("btnPause", touch, () => U.OnPause());
         CoolButton(touch, "btnSkill01", 5f);
         CoolButton(touch, "btnSkill02", 8f);
         CoolButton(touch, "btnDash", 3f);
@@ -269,7 +270,7 @@ public static partial class Scenes
 
     static Button CoolButton(GameObject parent, string name, float coolTime)
     {
-        Button b = Btn(name, parent);
+        Button b = Btn(name, parent, null); // the player wires the skill; the cool-down restarts on a tap
         SkillCoolTime s = C<SkillCoolTime>(b.gameObject);
         s.coolTime = coolTime;
         s.btn = b;
@@ -445,6 +446,9 @@ public static partial class Scenes
         sp.popupMessage = new Image[4];
         string[] msg = { "Start", "Clear", "Fail", "AllClear" };
         for (int i = 0; i < 4; i++) sp.popupMessage[i] = Add<Image>("imgMessage" + msg[i], go);
+        Btn("btnWaveStart", go, sp.OnClickWaveStart);
+        Btn("btnResult", go, sp.OnClickResult);
+        Btn("btnAllClearOk", go, sp.OnAllClearMessage);
     }
 
     // ---------------------------------------------------------------- prefabs

@@ -1,11 +1,14 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 // The Title, TitleSkip and Lobby scenes, built in code with placeholder art (empty sprites, silent
 // clips, plain materials). The managers kept across scenes wake in Title; the lobby-only ones whose
 // Start reads the loaded data (or finds lobby objects) come with the first Lobby and are kept from
-// then on, so a later Lobby builds them no more.
+// then on, so a later Lobby builds them no more. Each button a player taps has its object name and
+// calls on click what the scene wires to it.
 public static partial class Scenes
 {
     // Where DataManager fetches the six sheets (set by Program before Title loads).
@@ -25,11 +28,14 @@ public static partial class Scenes
         return i;
     }
 
-    static Button Btn(string name, GameObject parent, string label = null)
+    static UIManager U => UIManager.instance;
+
+    static Button Btn(string name, GameObject parent, UnityAction onClick, string label = null)
     {
         Image i = Img(name, parent);
         Button b = i.gameObject.AddComponent<Button>();
         b.image = i;
+        if (onClick != null) b.onClick.AddListener(onClick);
         if (label != null) Txt("Text", i.gameObject, label);
         return b;
     }
@@ -120,7 +126,7 @@ public static partial class Scenes
         Add<GPG_Manger>("GPG_Manger"); // its Start signs in, and the answer refreshes the popup UI
 
         TitleManager title = Add<TitleManager>("TitleManager");
-        title.btnSkip = Btn("btnSkip", title.gameObject, "SKIP").gameObject;
+        title.btnSkip = Btn("btnSkip", title.gameObject, title.OnTitleSkip, "SKIP").gameObject;
         Add<AfterImageEffectCtrl>("TitleCharacter"); // the title's character, with its after-image
     }
 
@@ -139,7 +145,8 @@ public static partial class Scenes
         p.inTxtHealth = Txt("inTxtHealth", g);
         p.inTxtAttack = Txt("inTxtAttack", g);
         p.inTxtCritical = Txt("inTxtCritical", g);
-        p.btnUpgrade = new[] { Btn("btnUpHealth", g), Btn("btnUpAttack", g), Btn("btnUpCritical", g) };
+        p.btnUpgrade = new[] { Btn("btnInUpHealth", g, () => U.OnLobbyUpgrade("Health")),
+            Btn("btnInUpAttack", g, () => U.OnLobbyUpgrade("Attack")), Btn("btnInUpCritical", g, () => U.OnLobbyUpgrade("Critical")) };
         p.hpSlider = Sld("hpSlider", g);
         p.attSlider = Sld("attSlider", g);
         p.critSlider = Sld("critSlider", g);
@@ -161,20 +168,38 @@ public static partial class Scenes
         p.soundToggle = Tgl("soundToggle", g);
         p.UserIsFirst = Tgl("UserIsFirst", g);
         GameObject free = Go("objFreeRoulette", g), jewel = Go("objJewelRoulette", g);
-        Btn("btnFreeRoulette", free, "FREE");
-        Btn("btnJewelRoulette", jewel, "5");
+        Btn("btnFreeRoulette", free, () => U.OnFreeRouletteStart(), "FREE");
+        Btn("btnJewelRoulette", jewel, () => U.OnJewelRouletteStart(), "5");
         p.btnRouletteObj = new[] { free, jewel };
-        p.btnRoulett = new[] { null, null, Btn("btnRouletteClose", g) }; // 0 and 1 are found in Start
+        p.btnRoulett = new[] { null, null, Btn("btnRouletteClose", g, () => U.OffRoulette()) }; // 0 and 1 are found in Start
         p.txtStageCnt = Txt("txtStageCnt", g);
-        p.btnStageArrow = new[] { Btn("btnStageLeft", g, "<").gameObject, Btn("btnStageRight", g, ">").gameObject };
-        p.GGLog = new[] { Btn("btnSignIn", g, "Sign in").gameObject, Btn("btnSignOut", g, "Sign out").gameObject };
+        p.btnStageArrow = new[] { Btn("btnStageLeft", g, () => p.StageCountCheck(0), "<").gameObject,
+            Btn("btnStageRight", g, () => p.StageCountCheck(1), ">").gameObject };
+        p.GGLog = new[] { Btn("btnSignIn", g, () => U.OnSignIn(), "Sign in").gameObject, Btn("btnSignOut", g, () => U.OnSignOut(), "Sign out").gameObject };
+
+        // The popups' own buttons: stage start, close, settings, tutorial, gift, purchase, results, pause.
+        Btn("btnStageStart", g, () => U.OnStartBtn());
+        Btn("btnX", g, () => U.OnBtnX());
+        Btn("btnSettingsX", g, () => U.OnBtxXSettings());
+        Btn("btnCredit", g, () => U.OnCredit());
+        Btn("btnHelp", g, () => U.OnHelp());
+        Btn("btnPlayStore", g, () => U.OnPlayStore());
+        Btn("btnReadTutorial", g, () => U.OnReadTutorial());
+        Btn("btnFreeJewelStart", g, () => U.OnFreeJewelStart());
+        Btn("btnUsePurchase", g, () => U.OnUsePurchaseCharacter());
+        Btn("btnNextStage", g, () => U.OnNextStage());
+        Btn("btnReStart", g, () => U.OnReStart());
+        Btn("btnInGameHome", g, () => U.OnInGameHome());
+        Btn("btnResultUpgrade", g, () => U.OnUpgrade());
+        Btn("btnResume", g, () => U.OnResume());
+        Btn("btnPauseSetting", g, () => U.OnSetting());
     }
 
     // ---------------------------------------------------------------- TitleSkip
     static void TitleSkip()
     {
         TitleManagerSkip skip = Add<TitleManagerSkip>("TitleManagerSkip");
-        skip.btnTabToStart = Btn("btnTabToStart", skip.gameObject, "TAP TO START").gameObject;
+        skip.btnTabToStart = Btn("btnTabToStart", skip.gameObject, skip.OnTabToStart, "TAP TO START").gameObject;
     }
 
     // ---------------------------------------------------------------- Lobby
@@ -191,7 +216,7 @@ public static partial class Scenes
             foreach (Collection c in coll)
             {
                 GameObject card = Obj("card_" + c.NAME, cm.gameObject);
-                cm.collect.Add(new Collect { blackImg = Img("blackImg", card), btn = Btn("btn", card),
+                cm.collect.Add(new Collect { blackImg = Img("blackImg", card), btn = Btn("btn" + c.NAME, card, () => U.OnCollectionRewardButton(c.NAME)),
                     imgTheNew = Img("imgTheNew", card), mobName = c.NAME });
             }
         }
@@ -202,7 +227,7 @@ public static partial class Scenes
             int n = data.questList.Count;
             q.txtQuestContent = Many(n, i => Txt("txtQuest" + i, q.gameObject));
             q.txtQuestState = Many(n, i => Txt("txtQuestState" + i, q.gameObject));
-            q.btnQuestReward = Many(n, i => Btn("btnQuestReward" + i, q.gameObject));
+            q.btnQuestReward = Many(n, i => Btn("btnQuestReward" + i, q.gameObject, () => U.OnQuestReward(i)));
         }
         if (PaymentCtrl.instance == null)
         {
@@ -214,17 +239,29 @@ public static partial class Scenes
         GameObject ui = Obj("UI_LOBBY", null, "UI_LOBBY");
         ui.AddComponent<Animator>();
         Add<TestDeveloperBtn>("TestDeveloperBtn", ui);
+        Btn("btnPlay", ui, () => U.OnStartPopup());
+        Btn("btnShop", ui, () => U.OnShopBtn());
+        Btn("btnSetting", ui, () => U.OnSetting());
+        Btn("btnAchievement", ui, () => U.OnAchievement());
+        Btn("btnCollection", ui, () => U.OnCollection());
+        Btn("btnCoinPackage", ui, () => U.OnCoinPackage());
+        Btn("btnJewelPackage", ui, () => U.OnJewelPackage());
+        Btn("btnLeaderBoard", ui, () => GPG_Manger.instance.ShowLeaderBoardUI());
+        Btn("btnGGAchievement", ui, () => GPG_Manger.instance.ShowAchievementUI());
+        Btn("btnVideoJewel", ui, () => U.WatchVideoCheck(0));
+        Btn("btnVideoRoulette", ui, () => U.WatchVideoCheck(1));
+        Btn("btnVideoBuff", ui, () => U.WatchVideoCheck(2));
 
         FreeBuffTimeCtrl buff = Add<FreeBuffTimeCtrl>("btnBuffCoin", ui);
         buff.txtFreeBuffTimer = Timer("txtBuff", buff.gameObject);
-        buff.imgFreeBuff = new[] { Img("imgBuffReady", buff.gameObject), Img("imgBuffWait", buff.gameObject) };
+        buff.imgFreeBuff = new[] { Btn("imgBuffReady", buff.gameObject, () => U.OnBuffCoinStart()).image, Img("imgBuffWait", buff.gameObject) };
         buff.iconFreeBuff = Obj("iconBuffLock", buff.gameObject);
 
         FreeJewelTimeCtrl jewel = Add<FreeJewelTimeCtrl>("btnFreeJewel", ui);
         jewel.txtFreeJewelTimer = Timer("txtJewel", jewel.gameObject);
-        jewel.imgFreeJewel = new[] { Img("imgJewelReady", jewel.gameObject), Img("imgJewelWait", jewel.gameObject) };
+        jewel.imgFreeJewel = new[] { Btn("imgJewelReady", jewel.gameObject, () => U.OnFreeJewelPopup()).image, Img("imgJewelWait", jewel.gameObject) };
 
-        FreeRouletteTimeCtrl rlt = Add<FreeRouletteTimeCtrl>("btnRoulette", ui);
+        FreeRouletteTimeCtrl rlt = Btn("btnRoulette", ui, () => U.OnFreeRoulettePopup()).gameObject.AddComponent<FreeRouletteTimeCtrl>();
         rlt.txtFreeRouletteTimer = Timer("txtRoulette", rlt.gameObject);
         rlt.imgFreeRoulette = Obj("imgFreeRoulette", rlt.gameObject);
         rlt.rawImgOnFreeRoulett = Add<RawImage>("rawImgOnFreeRoulette", rlt.gameObject);
@@ -234,6 +271,7 @@ public static partial class Scenes
         meat.txtMeatTimeMini = Txt("txtMeatTimeMini", meat.gameObject);
         meat.txtMeatCount = Txt("txtMeatCount", meat.gameObject);
         meat.txtMeatCountMini = Txt("txtMeatCountMini", meat.gameObject);
+        Btn("btnMeatInfo", meat.gameObject, () => U.OnMeatInfoButton());
 
         QuestAlarmCtrl alarm = Add<QuestAlarmCtrl>("QuestAlarm", ui);
         alarm.imgQuest = new[] { Img("imgQuestBadge", alarm.gameObject), Img("imgCollectionBadge", alarm.gameObject) };
@@ -257,9 +295,16 @@ public static partial class Scenes
         GameObject g = s.gameObject;
         s.center = Add<RectTransform>("center", g);
         s.panel = Add<RectTransform>("chrPanel", g);
+        EventTrigger drag = s.panel.gameObject.AddComponent<EventTrigger>(); // the finger on the carousel
+        foreach ((EventTriggerType id, UnityAction call) in new (EventTriggerType, UnityAction)[] { (EventTriggerType.BeginDrag, s.StartDrag), (EventTriggerType.EndDrag, s.EndDrag) })
+        {
+            EventTrigger.Entry e = new EventTrigger.Entry { eventID = id };
+            e.callback.AddListener(data => call());
+            drag.triggers.Add(e);
+        }
         s.btn = Many(n, i =>
         {
-            Image b = Btn("btnChr" + i, s.panel.gameObject).image;
+            Image b = Img("btnChr" + i, s.panel.gameObject);
             b.GetComponent<RectTransform>().anchoredPosition = new Vector2(300 * i, 0);
             return b;
         });
@@ -274,8 +319,9 @@ public static partial class Scenes
             m.AddComponent<ChrAnimationPossess>();
             return m;
         });
-        s.btnPurchase = Btn("btnPurchase", g);
-        s.btnStart = Btn("btnStart", g);
+        s.btnPurchase = Btn("btnPurchase", g, () => U.OnUseCoin());
+        s.btnStart = Btn("btnStart", g, () => U.OnStartPopup());
+        Btn("btnHome", g, () => U.OnHomeBtn());
         s.imgPuchase = Img("imgPurchased", g);
         s.txtChrPrice = Txt("txtChrPrice", g);
         s.imgPriceIcon = new[] { Img("imgPriceCoin", g), Img("imgPriceJewel", g) };
@@ -286,9 +332,11 @@ public static partial class Scenes
         s.hpSliderImg = Img("chrHpSliderImg", g);
         s.attSliderImg = Img("chrAttSliderImg", g);
         s.critSliderImg = Img("chrCritSliderImg", g);
-        s.btnUpgrade = Obj("btnUpgrade", g);
-        s.imgUpgradeStat = new[] { Img("imgUpHealth", g), Img("imgUpAttack", g), Img("imgUpCritical", g) };
-        s.btnUpgradeStat = new[] { Btn("btnUpHealth", g), Btn("btnUpAttack", g), Btn("btnUpCritical", g) };
+        s.btnUpgrade = Obj("btnUpgrade", g); // shown for an owned character, with its upgrade buttons
+        GameObject up = s.btnUpgrade;
+        s.imgUpgradeStat = new[] { Img("imgUpHealth", up), Img("imgUpAttack", up), Img("imgUpCritical", up) };
+        s.btnUpgradeStat = new[] { Btn("btnUpHealth", up, () => U.OnLobbyUpgrade("Health")),
+            Btn("btnUpAttack", up, () => U.OnLobbyUpgrade("Attack")), Btn("btnUpCritical", up, () => U.OnLobbyUpgrade("Critical")) };
         s.txtCharacterName = Txt("txtCharacterName", g);
         s.txtHpInfo = Txt("txtHpInfo", g);
         s.txtAttInfo = Txt("txtAttInfo", g);
@@ -308,7 +356,10 @@ public static partial class Scenes
         p.txtRouletteReward = Txt("txtRouletteReward", g);
         p.imgRouletteReward = new[] { Img("imgRltCoin", g), Img("imgRltJewel", g), Img("imgRltMeat", g) };
         p.txtUpgradeCount = Txt("txtUpgradeCount", g);
-        p.btnUpgradePlus = new[] { Btn("btnPlus1", g), Btn("btnPlus10", g), Btn("btnPlus50", g) };
+        p.btnUpgradePlus = new[] { Btn("btnPlus1", g, () => U.OnUpgradePlus()), Btn("btnPlus10", g, () => U.OnUpgradePlusUp(0)),
+            Btn("btnPlus50", g, () => U.OnUpgradePlusUp(1)) };
+        Btn("btnUpgradeOk", g, () => U.OnUpgradeStat());
+        Btn("btnUpgradeCancel", g, () => U.OnUpgradeCancel());
         p.imgUpgradeType = new[] { Img("imgTypeHealth", g), Img("imgTypeAttack", g), Img("imgTypeCritical", g) };
         p.upgradeInfo = new[] { Obj("infoHealth", g), Obj("infoAttack", g), Obj("infoCritical", g) };
         p.chrIconObj = Many(chrCount, i => Obj("chrIcon" + i, g));
@@ -319,12 +370,34 @@ public static partial class Scenes
         p.txtJewelPackCoin = Txt("txtJewelPackCoin", g);
         p.txtJewelPackJewel = Txt("txtJewelPackJewel", g);
         p.txtJewelPackMeat = Txt("txtJewelPackMeat", g);
-        p.btnAgree = new[] { Btn("btnAgreeBuy", g) };
+        // Packages: the pages' arrows, the coin pages' prices in jewels, the jewel packs' prices and
+        // their store products, the buy button behind the agreement.
+        Btn("btnCoinPackLeft", g, () => U.OnPackLeftArrow(0));
+        Btn("btnCoinPackRight", g, () => U.OnPackRightArrow(0));
+        Btn("btnJewelPackLeft", g, () => U.OnPackLeftArrow(1));
+        Btn("btnJewelPackRight", g, () => U.OnPackRightArrow(1));
+        int[] coinPack = { 100, 200, 300 }, jewelPack = { 5500, 11000, 33000, 55000, 110000 };
+        for (int i = 0; i < coinPack.Length; i++) { int price = coinPack[i]; Btn("btnCoinPack" + i, g, () => U.OnPackPurchaseMessage(price)); }
+        for (int i = 0; i < jewelPack.Length; i++)
+        {
+            int price = jewelPack[i];
+            string product = "jewelpack0" + (i + 1);
+            Btn("btnJewelPack" + i, g, () => U.OnPackPurchaseMessage(price));
+            Btn("btnBuyJewelPack" + i, g, () => U.OnPackPurchaseInApp(product));
+        }
+        p.btnAgree = new[] { Btn("btnAgreeBuy", g, () => U.OnPackPurchase()) };
+        p.btnAgree[0].enabled = false; // off in the scene until the agreement is checked
         p.togleAgree = Tgl("togleAgree", g);
         p.togleAgree.onValueChanged.AddListener(on => p.AgreeCheck(p.togleAgree));
         p.imgCollRewardCoin = Img("imgCollRewardCoin", g);
         p.txtCollectName = Txt("txtCollectName", g);
         p.txtASDType = Txt("txtADSType", g);
         p.imgADSReward = new[] { Obj("imgAdsJewel", g), Obj("imgAdsRoulette", g), Obj("imgAdsBuff", g) };
+        Btn("btnPurchaseOk", g, () => U.OnJewelPackagePurchaseOk());
+        Btn("btnAcquireX", g, () => U.OnAcquireBtnX());
+        Btn("btnExitYes", g, () => U.OnExit());
+        Btn("btnRouletteRewardOk", g, () => U.OnRouletteRewardOk());
+        Btn("btnCollectionOk", g, () => U.OnCollectionOkButton());
+        Btn("btnADSShow", g, () => U.OnADSShow());
     }
 }

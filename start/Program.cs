@@ -20,9 +20,24 @@ using UnityEngine.UI;
 public static class Program
 {
     const int Port = 8377;
-    const string Help = "commands: Type.Method [arg] (a button's handler, e.g. UIManager.OnLobbyUpgrade Health;"
-        + " Object.member [arg] for a named object) | stick X Y | attack down|up | wait SECONDS | frames N"
-        + " | send OBJECT MESSAGE [OTHER|arg] | key Escape | help | quit";
+    const string Help = "commands: tap BUTTON | SLIDER.value X | TOGGLE.isOn true|false | drag chrPanel DX | stick X Y"
+        + " | attack down|up | wait SECONDS | frames N | send OBJECT OnTriggerEnter|OnTriggerExit OTHER"
+        + " | send OBJECT OnApplicationPause true|false | send OBJECT OnApplicationQuit | send OBJECT EVENT [arg]"
+        + " (an animation event of the player, a monster, a boss or a trap) | key Escape | help | quit";
+
+    // The events the in-game animations call on the objects that play them.
+    static readonly HashSet<string> AnimationEvents = new HashSet<string>
+    {
+        "NormalColliderCheck", "SpecialNormalColliderCheck", "Skill01ColliderCheck", "Skill02ColliderCheck", "SkillSpColliderCheck",
+        "SkillSpStartEndColliderCheck", "CharacterMoving", "MovingPower", "AttackShaking", "AttackTimeScale", "ProjectileFire",
+        "RandomTransformColliderStart", "ForwardTransformStart", "SkillCancel", "AttackSoundPlay", "AttackNormalSoundPlay",
+        "AttackReadySoundPlay", "OnNormalAttackEffect", "OnSkill01AttackEffect", "OnSkill02AttackEffect", "OnSkillSpAttackEffect",
+        "OnDashEffect", "OffSkill01Effect", "OffSkill02Effect", "OffSkillSpEffect", "monsterAttackOn", "monsterAttackOff",
+        "monsterDownOff", "monsterSkill01AttackOn", "monsterSkill01AttackOff", "monsterSkill02AttackOn", "monsterSkill02AttackOff",
+        "MonsterSoundPlay", "MonsterDieAnimationEnd", "BossSkillReadySoundPlay", "BossSkillReadySoundStop", "OnMobProjectile",
+        "OnBossProjectile", "OnBossSkillProjectile", "MobEffectAttackStart", "MobEffectAttackStop", "MobStunEffectStart",
+        "AttackCastingOn", "AttackCastingOff", "Skill01CastingOff", "Skill02CastingOff"
+    };
 
     static int Main(string[] args)
     {
@@ -38,7 +53,7 @@ public static class Program
             if (line.Length == 0) continue;
             if (Console.IsInputRedirected) Console.WriteLine("> " + line);
             if (line == "quit") break;
-            Console.WriteLine(line == "help" ? Help : Step(line));
+            Console.WriteLine(line == "help" ? Help + "\n  can tap: " + string.Join(" ", Tappable().Select(b => b.name)) : Step(line));
         }
         Quit();
         return 0;
@@ -80,6 +95,7 @@ public static class Program
     {
         string error = "";
         try { Run(line); Host.RunFrames(6); }
+        catch (ArgumentException e) { error = e.Message + "\n"; } // a line the player can't do: nothing changes
         catch (Exception e)
         {
             if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
@@ -91,7 +107,6 @@ public static class Program
     static void Run(string line)
     {
         string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        string rest = w.Length > 1 ? line.Substring(line.IndexOf(' ') + 1).Trim() : null;
         switch (w[0])
         {
             case "wait": Host.RunSeconds(float.Parse(w[1])); return;
@@ -101,70 +116,60 @@ public static class Program
                 Host.KeysHeld.Add(key);
                 try { Host.RunFrames(3); } finally { Host.KeysHeld.Remove(key); }
                 return;
-            case "stick": Call("PlayerMovement", "OnStickChanged", w[1] + "," + w[2]); return;
+            case "tap": // a touch reaches a button only where the player sees it
+                Button button = Tappable().FirstOrDefault(b => b.name == w[1]) ?? throw new ArgumentException("nothing to tap at " + w[1]);
+                button.onClick.Invoke();
+                return;
+            case "drag": // a finger on the carousel: begin drag, move, end drag
+                GameObject panel = Find(w[1]);
+                EventTrigger drag = panel.GetComponent<EventTrigger>() ?? throw new ArgumentException(w[1] + " can't be dragged");
+                drag.OnBeginDrag(new PointerEventData());
+                RectTransform rect = panel.GetComponent<RectTransform>();
+                rect.anchoredPosition = new Vector2(rect.anchoredPosition.x + float.Parse(w[2]), rect.anchoredPosition.y);
+                drag.OnEndDrag(new PointerEventData());
+                return;
+            case "stick": // the on-screen joystick
+                Find("Player").GetComponent<PlayerMovement>().OnStickChanged(new Vector2(float.Parse(w[1]), float.Parse(w[2])));
+                return;
             case "attack": // the attack button's pointer, through the EventTrigger the player wired on it
                 EventTrigger trigger = Find("btnAttack").GetComponent<EventTrigger>();
                 if (w[1] == "up") trigger.OnPointerUp(new PointerEventData()); else trigger.OnPointerDown(new PointerEventData());
                 return;
-            case "send":
-                GameObject target = Find(w[1]);
-                if (w.Length < 4) target.SendMessage(w[2]);
-                else
-                {
-                    GameObject other = w[2].StartsWith("OnTrigger") ? GameObject.Find(w[3]) : null;
-                    target.SendMessage(w[2], other != null ? other.GetComponent<Collider>() : Value(w[3]));
-                }
-                return;
+            case "send": Send(Find(w[1]), w[2], w.Length > 3 ? w[3] : null); return;
         }
+        // A control keeps its typed value: a slider's value, a toggle's isOn.
         int dot = w[0].LastIndexOf('.');
-        if (dot < 1) throw new ArgumentException("unknown command (try help)");
-        Call(w[0].Substring(0, dot), w[0].Substring(dot + 1), rest);
+        GameObject control = dot > 0 && w.Length > 1 ? Find(w[0].Substring(0, dot)) : throw new ArgumentException("unknown command (try help)");
+        string member = w[0].Substring(dot + 1);
+        if (member == "value" && control.GetComponent<Slider>() is Slider slider) slider.value = float.Parse(w[1]);
+        else if (member == "isOn" && control.GetComponent<Toggle>() is Toggle toggle) toggle.isOn = bool.Parse(w[1]);
+        else throw new ArgumentException("unknown command (try help)");
     }
 
-    // Calls a public method (or sets a property) on the live component of a type, or on a component
-    // of the object of that name.
-    static void Call(string who, string member, string arg)
+    // The buttons a touch reaches: active, enabled, and with their image (where they have one) shown.
+    static IEnumerable<Button> Tappable()
     {
-        Type type = new[] { typeof(UIManager).Assembly, typeof(Text).Assembly, typeof(GameObject).Assembly }.Distinct().Select(a => a.GetTypes().FirstOrDefault(t => t.Name == who
-            && typeof(Component).IsAssignableFrom(t))).FirstOrDefault(t => t != null);
-        IEnumerable<Component> targets;
-        if (type != null)
-            targets = Host.AllObjects.Select(o => o.GetComponent(type)).Where(c => c != null)
-                .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1).Take(1);
-        else
-            targets = Find(who).GetComponents<Component>();
-        int n = arg == null ? 0 : 1;
-        foreach (Component c in targets)
-        {
-            MethodInfo m = c.GetType().GetMethods().Where(x => x.Name == member && x.GetParameters().Length <= 1)
-                .OrderBy(x => Math.Abs(x.GetParameters().Length - n)).FirstOrDefault();
-            if (m != null)
-            {
-                ParameterInfo[] p = m.GetParameters();
-                m.Invoke(c, p.Length == 0 ? null : new[] { Arg(p[0].ParameterType, arg) });
-                return;
-            }
-            PropertyInfo prop = c.GetType().GetProperty(member);
-            if (prop != null && prop.CanWrite && arg != null) { prop.SetValue(c, Arg(prop.PropertyType, arg)); return; }
-        }
-        throw new ArgumentException("no live " + who + " with " + member);
+        return Host.AllObjects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Button>())
+            .Where(b => b != null && b.enabled && (b.image == null || b.image.enabled));
+    }
+
+    // What the engine delivers: physics, application pause and quit, and the animation events of
+    // the objects that play animations in a stage.
+    static void Send(GameObject target, string message, string arg)
+    {
+        if (message == "OnTriggerEnter" || message == "OnTriggerExit")
+            target.SendMessage(message, Find(arg).GetComponent<Collider>());
+        else if (message == "OnApplicationPause") target.SendMessage(message, bool.Parse(arg));
+        else if (message == "OnApplicationQuit") target.SendMessage(message);
+        else if (AnimationEvents.Contains(message) && target.GetComponent<Animator>() != null
+            && (target.CompareTag("PLAYER") || target.CompareTag("Monster") || target.tag.StartsWith("TRAP")))
+            target.SendMessage(message, arg == null ? null : Value(arg));
+        else throw new ArgumentException("the engine delivers no " + message + " to " + target.name);
     }
 
     static GameObject Find(string name)
     {
         return GameObject.Find(name) ?? throw new ArgumentException("no active object " + name);
-    }
-
-    static object Arg(Type t, string s)
-    {
-        if (typeof(BaseEventData).IsAssignableFrom(t)) return new PointerEventData();
-        if (s == null) return t.IsValueType ? Activator.CreateInstance(t) : null;
-        if (t == typeof(string)) return s;
-        if (t.IsEnum) return Enum.Parse(t, s, true);
-        if (t == typeof(Vector2)) { string[] p = s.Split(','); return new Vector2(float.Parse(p[0]), float.Parse(p[1])); }
-        if (t == typeof(GameObject)) return Find(s);
-        if (typeof(Component).IsAssignableFrom(t)) return Find(s).GetComponent(t);
-        return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
     }
 
     // The popups are shown by animator parameters (no game code reads them back): print those the

@@ -24,7 +24,7 @@ public static class Game
         string screen = Do("wait 8");
         for (int i = 0; i < 10 && !screen.Contains("TAP TO START"); i++) screen = Do("wait 1");
         Assert.Contains("TAP TO START", screen);
-        Do("TitleManagerSkip.OnTabToStart");
+        Do("tap btnTabToStart");
         return save;
     }
 

@@ -20,7 +20,7 @@ public class LobbyRewardTests
     // Plays one wave: the normal attack's animation event keeps its collider on while it hits monsters.
     static void Wave()
     {
-        Game.Do("StagePopupCtrl.OnClickWaveStart");
+        Game.Do("tap btnWaveStart");
         Game.Do("wait 3");
         for (int n = 0; GameManager.instance.waveState && n < 500; n++)
         {
@@ -33,15 +33,15 @@ public class LobbyRewardTests
     static void ToStage()
     {
         Random.InitState(7); // the same rolls every run
-        Game.Do("UIManager.OnStartPopup");
-        Game.Do("UIManager.OnStartBtn");
+        Game.Do("tap btnPlay");
+        Game.Do("tap btnStageStart");
         Game.Do("wait 7");
     }
 
     static void Home()
     {
-        Game.Do("StagePopupCtrl.OnClickResult");
-        Game.Do("UIManager.OnInGameHome");
+        Game.Do("tap btnResult");
+        Game.Do("tap btnInGameHome");
         Game.Do("wait 2");
     }
 
@@ -52,11 +52,11 @@ public class LobbyRewardTests
         for (int w = 0; w < 3; w++)
         {
             Wave();
-            Game.Do("StagePopupCtrl.OnClickResult");
-            Game.Do("UIManager.OnNextStage");
+            Game.Do("tap btnResult");
+            Game.Do("tap btnNextStage");
             Game.Do("wait 5");
         }
-        Game.Do("StagePopupCtrl.OnClickWaveStart");
+        Game.Do("tap btnWaveStart");
         Game.Do("wait 62");
         Home();
     }
@@ -73,28 +73,28 @@ public class LobbyRewardTests
     public void RouletteIsFreeWhenItsTimerAllowsElseCostsFiveJewelsAndOkGrantsThePrize()
     {
         Game.ToLobby();
-        Game.Do("PaymentManager.MeatCountSave -15"); // room for a meat prize
-        string s = Game.Do("UIManager.OnFreeRoulettePopup");
+        PaymentManager.instance.MeatCountSave(-15); // room for a meat prize
+        string s = Game.Do("tap btnRoulette");
         Assert.Contains("[btnFreeRoulette] FREE", s);
         long[] before = Bal(s);
 
-        s = Spin("UIManager.OnFreeRouletteStart");
+        s = Spin("tap btnFreeRoulette");
         Assert.Contains("[PopupAcquire] isRouletteResult", s);
         Assert.Equal(before, Bal(s)); // free, and nothing granted before OK
-        long[] gain = Bal(Game.Do("UIManager.OnRouletteRewardOk")).Zip(before, (a, b) => a - b).ToArray();
+        long[] gain = Bal(Game.Do("tap btnRouletteRewardOk")).Zip(before, (a, b) => a - b).ToArray();
         Assert.Equal(new long[] { Prize(s) }, gain.Where(g => g != 0));
 
-        Game.Do("UIManager.OffRoulette");
-        s = Game.Do("UIManager.OnFreeRoulettePopup");
+        Game.Do("tap btnRouletteClose");
+        s = Game.Do("tap btnRoulette");
         Assert.DoesNotContain("btnFreeRoulette", s);
         Assert.Contains("[btnJewelRoulette] 5", s);
         long jewel = Bal(s)[1];
-        Assert.Equal(jewel - 5, Bal(Spin("UIManager.OnJewelRouletteStart"))[1]);
-        Game.Do("UIManager.OnRouletteRewardOk");
-        Game.Do("UIManager.OffRoulette");
+        Assert.Equal(jewel - 5, Bal(Spin("tap btnJewelRoulette"))[1]);
+        Game.Do("tap btnRouletteRewardOk");
+        Game.Do("tap btnRouletteClose");
 
         Game.Do("wait 3700"); // the free spin's countdown (60 "minutes" of 61 ticks) has run out
-        Assert.Contains("[btnFreeRoulette] FREE", Game.Do("UIManager.OnFreeRoulettePopup"));
+        Assert.Contains("[btnFreeRoulette] FREE", Game.Do("tap btnRoulette"));
     }
 
     // Each band of the 0..999 roll gives its prize at both its edges.
@@ -110,19 +110,20 @@ public class LobbyRewardTests
     public void RouletteBandsGiveTheirPrizeAtBothEdges(int low, int high, int currency, int prize)
     {
         Game.ToLobby();
+        DateTimeManager.instance.FreeRouletteStart(); // the free spin used: the jewel spin is offered
         foreach (int roll in new[] { low, high })
         {
-            Game.Do("PaymentManager.MeatCountSave -15");
-            long[] before = Bal(Game.Do("UIManager.OnFreeRoulettePopup"));
+            PaymentManager.instance.MeatCountSave(-15);
+            long[] before = Bal(Game.Do("tap btnRoulette"));
             int seed = 0;
             while (true) { Random.InitState(seed); if (Random.Range(0, 1000) == roll) break; seed++; }
             Random.InitState(seed); // the spin's roll
-            string s = Spin("UIManager.OnJewelRouletteStart");
+            string s = Spin("tap btnJewelRoulette");
             Assert.Equal(prize, Prize(s));
-            long[] gain = Bal(Game.Do("UIManager.OnRouletteRewardOk")).Zip(before, (a, b) => a - b).ToArray();
+            long[] gain = Bal(Game.Do("tap btnRouletteRewardOk")).Zip(before, (a, b) => a - b).ToArray();
             gain[1] += 5; // the spin's price
             Assert.Equal(Enumerable.Range(0, 3).Select(i => i == currency ? (long)prize : 0), gain);
-            Game.Do("UIManager.OffRoulette");
+            Game.Do("tap btnRouletteClose");
         }
     }
 
@@ -134,7 +135,7 @@ public class LobbyRewardTests
         PlayStage1();
         Assert.True(QuestAlarmCtrl.instance.imgQuest[0].enabled);
 
-        string s = Game.Do("UIManager.OnAchievement");
+        string s = Game.Do("tap btnAchievement");
         Assert.False(QuestAlarmCtrl.instance.imgQuest[0].enabled);
         foreach (int q in new[] { 0, 2, 3, 4 }) Assert.Contains("[txtQuestState" + q + "] Reward", s); // kills 50, combos 30 and 100, stage 1
         Assert.Matches(@"\[txtQuestState1\] \d+ / 300", s);
@@ -143,9 +144,9 @@ public class LobbyRewardTests
         Assert.Equal(new[] { true, false, true, true, true, false }, offered.Select(b => b.enabled));
 
         long[] before = Bal(s);
-        s = Game.Do("UIManager.OnQuestReward 0");
+        s = Game.Do("tap btnQuestReward0");
         Assert.Contains("[txtQuestReward] 1,000", s);
-        s = Game.Do("UIManager.OnQuestReward 3");
+        s = Game.Do("tap btnQuestReward3");
         Assert.Contains("[txtQuestReward] 10", s);
         Assert.Equal(new[] { before[0] + 1000, before[1] + 10, before[2] }, Bal(s));
         Assert.Contains("[txtQuestState0] Clear", s);
@@ -160,13 +161,13 @@ public class LobbyRewardTests
     {
         string save = Game.ToLobby();
         PlayStage1();
-        long[] paid = Bal(Game.Do("UIManager.OnQuestReward 0"));
+        long[] paid = Bal(Game.Do("tap btnQuestReward0"));
         int kills = DataManager.instance.myAssets.TotalKillCount;
         Program.Quit();
 
         Game.ToLobby(save);
         Assert.True(QuestAlarmCtrl.instance.imgQuest[0].enabled);
-        string s = Game.Do("UIManager.OnAchievement");
+        string s = Game.Do("tap btnAchievement");
         Assert.Equal(paid, Bal(s));
         Assert.Contains("[txtQuestState0] Clear", s);
         Assert.Contains("[txtQuestState2] Reward", s);
@@ -193,15 +194,15 @@ public class LobbyRewardTests
         Assert.False(CollectionManager.instance.collect.First(c => c.mobName == "Glue").btn.enabled);
         Assert.True(QuestAlarmCtrl.instance.imgQuest[1].enabled);
 
-        long[] before = Bal(Game.Do("UIManager.OnCollection"));
+        long[] before = Bal(Game.Do("tap btnCollection"));
         Assert.False(QuestAlarmCtrl.instance.imgQuest[1].enabled);
-        string s = Game.Do("UIManager.OnCollectionRewardButton Pencil");
+        string s = Game.Do("tap btnPencil");
         Assert.Contains("[PopupAcquire] isCollect", s);
         Assert.Equal(before[0] + 500, Bal(s)[0]);
         Assert.False(pencil.blackImg.enabled || pencil.imgTheNew.enabled);
-        Game.Do("UIManager.OnCollectionOkButton");
+        Game.Do("tap btnCollectionOk");
 
-        s = Game.Do("UIManager.OnCollectionRewardButton Pencil");
+        s = Game.Do("tap btnPencil");
         Assert.Equal(before[0] + 500, Bal(s)[0]);
         Assert.Contains("[txtCollectName] Pencil", s); // already collected
     }
@@ -212,14 +213,14 @@ public class LobbyRewardTests
     public void SettingsAreSavedAppliedToTheAudioAndKeptAfterARestart()
     {
         string save = Game.ToLobby();
-        Game.Do("UIManager.OnSetting");
+        Game.Do("tap btnSetting");
         Game.Do("musicSlider.value 0.3");
         Game.Do("soundSlider.value 0.6");
         Game.Do("soundToggle.isOn false");
         Assert.True(Audio("UIButtonSound").mute);
         Assert.Equal(0.3f, Audio("BackgroundBgm").volume, 3);
         Assert.Equal(0.6f, Audio("EnvironmentSound").volume, 3);
-        Game.Do("UIManager.OnBtxXSettings");
+        Game.Do("tap btnSettingsX");
         Assert.Contains("\"saveMusicVol\":0.3", File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
         Program.Quit();
 
@@ -238,20 +239,20 @@ public class LobbyRewardTests
         PlayGamesPlatform.Progress.Clear();
         PlayGamesPlatform.ShownUI.Clear();
         Game.ToLobby();
-        Assert.Contains("[btnSignOut] Sign out", Game.Do("UIManager.OnSetting"));
-        string s = Game.Do("UIManager.OnSignOut");
+        Assert.Contains("[btnSignOut] Sign out", Game.Do("tap btnSetting"));
+        string s = Game.Do("tap btnSignOut");
         Assert.Contains("[btnSignIn] Sign in", s);
         Assert.DoesNotContain("btnSignOut", s);
-        Game.Do("UIManager.OnCredit");
+        Game.Do("tap btnCredit");
         Assert.Empty(PlayGamesPlatform.Progress); // not sent while signed out
 
-        s = Game.Do("UIManager.OnSignIn");
+        s = Game.Do("tap btnSignIn");
         Assert.Contains("[btnSignOut] Sign out", s);
         Assert.DoesNotContain("btnSignIn", s);
-        Game.Do("UIManager.OnCredit");
+        Game.Do("tap btnCredit");
         Assert.Contains(("ACHIEVEMENT_ID_FIRST_CREDIT", 100.0), PlayGamesPlatform.Progress);
-        Game.Do("GPG_Manger.ShowLeaderBoardUI");
-        Game.Do("GPG_Manger.ShowAchievementUI");
+        Game.Do("tap btnLeaderBoard");
+        Game.Do("tap btnGGAchievement");
         Assert.Equal(new[] { "leaderboard", "achievements" }, PlayGamesPlatform.ShownUI);
 
         ToStage();
@@ -266,22 +267,22 @@ public class LobbyRewardTests
     {
         string save = Game.Boot();
         Game.Do("wait 8");
-        Assert.Contains("isFirst", Game.Do("TitleManagerSkip.OnTabToStart")); // the first lobby opens the tutorial
-        Game.Do("UIManager.OnReadTutorial");
-        Assert.Contains("[PopupUI] isHelp", Game.Do("UIManager.OnHelp"));
-        Assert.Contains("[PopupUI] isCredit", Game.Do("UIManager.OnCredit"));
-        Game.Do("UIManager.OnPlayStore");
+        Assert.Contains("isFirst", Game.Do("tap btnTabToStart")); // the first lobby opens the tutorial
+        Game.Do("tap btnReadTutorial");
+        Assert.Contains("[PopupUI] isHelp", Game.Do("tap btnHelp"));
+        Assert.Contains("[PopupUI] isCredit", Game.Do("tap btnCredit"));
+        Game.Do("tap btnPlayStore");
         Assert.Equal(new[] { "https://play.google.com/store/apps/details?id=com.EvreTra.CutMasterV0" }, Host.OpenedUrls);
 
         Assert.Contains("[PopupAcquire] isExit", Game.Do("key Escape"));
-        Game.Do("UIManager.OnAcquireBtnX");
+        Game.Do("tap btnAcquireX");
         Assert.False(Host.QuitRequested);
-        Game.Do("UIManager.OnExit");
+        Game.Do("tap btnExitYes");
         Assert.True(Host.QuitRequested);
         Program.Quit();
 
         Game.Boot(save);
         Game.Do("wait 8");
-        Assert.DoesNotContain("isFirst", Game.Do("TitleManagerSkip.OnTabToStart")); // read: not shown again
+        Assert.DoesNotContain("isFirst", Game.Do("tap btnTabToStart")); // read: not shown again
     }
 }

@@ -22,9 +22,9 @@ public class LobbyTests
         DataManager d = DataManager.instance;
         d.SaveQuitTimeSecond(quit(DateTimeManager.instance.AppStartTime).ToString(CultureInfo.InvariantCulture));
         if (t.Length == 11) d.SaveQuitTimeList(t[0], t[1], t[2], t[3], t[4], t[5], t[6], t[7], t[8], t[9], t[10]);
-        if (meat > 0) Game.Do("PaymentManager.MeatCountSave " + (meat - 15));
+        if (meat > 0) PaymentManager.instance.MeatCountSave(meat - 15);
         Game.Do("wait 8");
-        Game.Do("TitleManagerSkip.OnTabToStart");
+        Game.Do("tap btnTabToStart");
         return Game.Do("frames 1");
     }
 
@@ -46,9 +46,8 @@ public class LobbyTests
     // Drags the character carousel so that the button at x is under the centre marker.
     static string Drag(int x)
     {
-        Game.Do("CharacterSelectCtrl.StartDrag");
-        Game.Do("chrPanel.anchoredPosition " + (-x) + ",0");
-        return Game.Do("CharacterSelectCtrl.EndDrag");
+        float at = CharacterSelectCtrl.instance.panel.anchoredPosition.x;
+        return Game.Do("drag chrPanel " + (-x - at));
     }
 
     // ---------------------------------------------------------------- jobs
@@ -57,10 +56,10 @@ public class LobbyTests
     public void TimeAwayCatchesUpTheCountdownsFromTheSavedQuitTime()
     {
         string save = Game.ToLobby();
-        Game.Do("PaymentManager.MeatCountDown 10");
-        Game.Do("UIManager.OnFreeJewelStart");
-        Game.Do("UIManager.OnBuffCoinStart");
-        Game.Do("UIManager.OnFreeRouletteStart");
+        PaymentManager.instance.MeatCountDown(10);
+        Game.Do("tap btnFreeJewelStart");
+        Game.Do("tap imgBuffReady");
+        Game.Do("tap btnFreeRoulette");
         Game.Do("send DateTimeManager OnApplicationPause true");
         DataManager d = DataManager.instance;
         Assert.NotEqual("0", d.myAssets.QuitTimeSecond);   // pause saved the time and the countdowns
@@ -82,13 +81,13 @@ public class LobbyTests
     public void StageSelectAndStartCostOneMeatThenIntroThenIngame()
     {
         Game.ToLobby();
-        Game.Do("PaymentManager.MeatCountSave -15");
-        Has(Game.Do("UIManager.OnStartPopup"), "[PopupUI] isMeat");
-        Game.Do("PaymentManager.MeatCountSave 3");
-        Game.Do("DataManager.SaveUserStageClear 2");
-        Has(Game.Do("UIManager.OnStartPopup"), "[PopupUI] isStart", "[txtStageCnt] #3 Stage");
-        Has(Game.Do("PopupUICtrl.StageCountCheck 0"), "[txtStageCnt] #2 Stage");
-        Has(Game.Do("UIManager.OnStartBtn"), "scene IntroScene", "meat 2");
+        PaymentManager.instance.MeatCountSave(-15);
+        Has(Game.Do("tap btnPlay"), "[PopupUI] isMeat");
+        PaymentManager.instance.MeatCountSave(3);
+        DataManager.instance.SaveUserStageClear(2);
+        Has(Game.Do("tap btnPlay"), "[PopupUI] isStart", "[txtStageCnt] #3 Stage");
+        Has(Game.Do("tap btnStageLeft"), "[txtStageCnt] #2 Stage");
+        Has(Game.Do("tap btnStageStart"), "scene IntroScene", "meat 2");
         Has(Game.Do("wait 6"), "scene Ingame", "[txtStageNum] #2", "[txtWave] WAVE 1");
     }
 
@@ -96,15 +95,15 @@ public class LobbyTests
     public void CharacterShopBuysWithCoinsOrJewelsAndSavesTheSelection()
     {
         string save = Game.ToLobby();
-        Game.Do("UIManager.OnShopBtn");
+        Game.Do("tap btnShop");
         Has(Drag(300), "[txtCharacterName] Character02", "[txtChrPrice] 3,000");
-        Has(Game.Do("UIManager.OnUseCoin"), "[txtUsePayChr] 3,000");
-        Has(Game.Do("UIManager.OnUsePurchaseCharacter"), "isUsePaySuccess", "coin 2000  jewel 100");
+        Has(Game.Do("tap btnPurchase"), "[txtUsePayChr] 3,000");
+        Has(Game.Do("tap btnUsePurchase"), "isUsePaySuccess", "coin 2000  jewel 100");
         Has(Drag(1500), "[txtCharacterName] Character06", "[txtChrPrice] 7,000");
-        Has(Game.Do("UIManager.OnUsePurchaseCharacter"), "[PopupAcquire] isNcoin", "coin 2000  jewel 100");
+        Has(Game.Do("tap btnUsePurchase"), "[PopupAcquire] isNcoin", "coin 2000  jewel 100");
         Has(Drag(600), "[txtCharacterName] Character03", "[txtChrPrice] 100");
-        Has(Game.Do("UIManager.OnUsePurchaseCharacter"), "isUsePaySuccess", "coin 2000  jewel 0");
-        Game.Do("UIManager.OnHomeBtn");
+        Has(Game.Do("tap btnUsePurchase"), "isUsePaySuccess", "coin 2000  jewel 0");
+        Game.Do("tap btnHome");
         Program.Quit();
 
         Game.ToLobby(save);
@@ -116,18 +115,18 @@ public class LobbyTests
     public void UpgradePreviewsTheCostPaysCapsAndSaves()
     {
         string save = Game.ToLobby();
-        Game.Do("UIManager.OnShopBtn");
-        Has(Game.Do("UIManager.OnLobbyUpgrade Health"), "[txtUseCoinUpgrade] 100", "[txtStatNext] 1100 /5000");
-        Has(Game.Do("UIManager.OnUpgradeStat"), "[txtHpInfo] 1100 /5000", "coin 4900");
-        Game.Do("UIManager.OnLobbyUpgrade Attack");
-        Has(Game.Do("UIManager.OnUpgradePlusUp 0"), "[txtUpgradeCount] 10", "[txtUseCoinUpgrade] 1,000", "[txtStatNext] 600 /1000");
-        Has(Game.Do("UIManager.OnUpgradeStat"), "[txtAttInfo] 600 /1000", "coin 3900");
-        Game.Do("UIManager.OnLobbyUpgrade Critical");
-        Has(Game.Do("UIManager.OnUpgradePlusUp 1"), "[txtUpgradeCount] 25", "[txtUseCoinUpgrade] 5,000", "[txtStatNext] 30 /30%");
-        Has(Game.Do("UIManager.OnUpgradeStat"), "[PopupAcquire] isIdle isNcoin", "[txtCritInfo] 5 /30%", "coin 3900");
-        Game.Do("UIManager.OnLobbyUpgrade Critical");
-        Game.Do("UIManager.OnUpgradePlus");
-        Has(Game.Do("UIManager.OnUpgradeCancel"), "[txtCritInfo] 5 /30%", "coin 3900");
+        Game.Do("tap btnShop");
+        Has(Game.Do("tap btnUpHealth"), "[txtUseCoinUpgrade] 100", "[txtStatNext] 1100 /5000");
+        Has(Game.Do("tap btnUpgradeOk"), "[txtHpInfo] 1100 /5000", "coin 4900");
+        Game.Do("tap btnUpAttack");
+        Has(Game.Do("tap btnPlus10"), "[txtUpgradeCount] 10", "[txtUseCoinUpgrade] 1,000", "[txtStatNext] 600 /1000");
+        Has(Game.Do("tap btnUpgradeOk"), "[txtAttInfo] 600 /1000", "coin 3900");
+        Game.Do("tap btnUpCritical");
+        Has(Game.Do("tap btnPlus50"), "[txtUpgradeCount] 25", "[txtUseCoinUpgrade] 5,000", "[txtStatNext] 30 /30%");
+        Has(Game.Do("tap btnUpgradeOk"), "[PopupAcquire] isIdle isNcoin", "[txtCritInfo] 5 /30%", "coin 3900");
+        Game.Do("tap btnUpCritical");
+        Game.Do("tap btnPlus1");
+        Has(Game.Do("tap btnUpgradeCancel"), "[txtCritInfo] 5 /30%", "coin 3900");
         Program.Quit();
 
         Game.ToLobby(save);
@@ -139,16 +138,16 @@ public class LobbyTests
     public void PackagesForJewelsNeedTheAgreementAndGrantCoins()
     {
         Game.ToLobby();
-        Has(Game.Do("UIManager.OnCoinPackage"), "isCoinPackage", "isPackCoin=0");
-        Has(Game.Do("UIManager.OnPackRightArrow 0"), "isPackCoin=1");
-        Has(Game.Do("UIManager.OnPackPurchaseMessage 100"), "[txtPackPrice] 100", "isPackPurchase");
+        Has(Game.Do("tap btnCoinPackage"), "isCoinPackage", "isPackCoin=0");
+        Has(Game.Do("tap btnCoinPackRight"), "isPackCoin=1");
+        Has(Game.Do("tap btnCoinPack0"), "[txtPackPrice] 100", "isPackPurchase");
         Button agree = GameObject.Find("btnAgreeBuy").GetComponent<Button>();
         Assert.False(agree.enabled);
         Game.Do("togleAgree.isOn true");
         Assert.True(agree.enabled);
-        Has(Game.Do("UIManager.OnPackPurchase"), "isUsePaySuccess", "coin 405000  jewel 0");
-        Game.Do("UIManager.OnPackPurchaseMessage 200");
-        Has(Game.Do("UIManager.OnPackPurchase"), "isNcoin", "coin 405000  jewel 0");
+        Has(Game.Do("tap btnAgreeBuy"), "isUsePaySuccess", "coin 405000  jewel 0");
+        Game.Do("tap btnCoinPack1");
+        Has(Game.Do("tap btnAgreeBuy"), "isNcoin", "coin 405000  jewel 0");
     }
 
     [Fact]
@@ -156,17 +155,17 @@ public class LobbyTests
     {
         Game.ToLobby();
         StandInStore.Requests.Clear();
-        Game.Do("UIManager.OnJewelPackage");
-        Has(Game.Do("UIManager.OnPackPurchaseMessage 5500"), "[txtPackPrice] ￦5,500");
-        string s = Game.Do("UIManager.OnPackPurchaseInApp jewelpack01");
+        Game.Do("tap btnJewelPackage");
+        Has(Game.Do("tap btnJewelPack0"), "[txtPackPrice] ￦5,500");
+        string s = Game.Do("tap btnBuyJewelPack0");
         Assert.DoesNotContain("isPurchaseSuccess", s);
         Has(s, "coin 5000  jewel 100  meat 15");
-        Game.Do("PaymentManager.MeatCountSave -10");
+        PaymentManager.instance.MeatCountSave(-10);
         StandInStore.AnswerPaid = true;
-        try { s = Game.Do("UIManager.OnPackPurchaseInApp jewelpack02"); }
+        try { s = Game.Do("tap btnBuyJewelPack1"); }
         finally { StandInStore.AnswerPaid = false; }
         Has(s, "isPurchaseSuccess", "[txtJewelPackCoin] 550,000", "[txtJewelPackJewel] 200", "[txtJewelPackMeat] 15", "coin 5000  jewel 100  meat 5");
-        Has(Game.Do("UIManager.OnJewelPackagePurchaseOk"), "coin 555000  jewel 300  meat 15");
+        Has(Game.Do("tap btnPurchaseOk"), "coin 555000  jewel 300  meat 15");
         Assert.Equal(new[] { "jewelpack01", "jewelpack02" }, StandInStore.Requests);
     }
 
@@ -176,14 +175,14 @@ public class LobbyTests
         Game.ToLobby();
         MobileAds.Shown.Clear();
         PlayGamesPlatform.Progress.Clear();
-        Has(Game.Do("UIManager.WatchVideoCheck 0"), "[txtADSType] Watch a video to get free jewels?", "isADS");
-        Has(Game.Do("UIManager.OnADSShow"), "[PopupUI] isFreeJewel");
-        Has(Game.Do("UIManager.OnFreeJewelStart"), "jewel 105");
-        Game.Do("UIManager.WatchVideoCheck 1");
-        Game.Do("UIManager.OnADSShow");
+        Has(Game.Do("tap btnVideoJewel"), "[txtADSType] Watch a video to get free jewels?", "isADS");
+        Has(Game.Do("tap btnADSShow"), "[PopupUI] isFreeJewel");
+        Has(Game.Do("tap btnFreeJewelStart"), "jewel 105");
+        Game.Do("tap btnVideoRoulette");
+        Game.Do("tap btnADSShow");
         Has(Game.Do("wait 4"), "[PopupAcquire] isRouletteResult");
-        Game.Do("UIManager.WatchVideoCheck 2");
-        Has(Game.Do("UIManager.OnADSShow"), "[txtBuffH] 01", "[txtBuffM] 59");
+        Game.Do("tap btnVideoBuff");
+        Has(Game.Do("tap btnADSShow"), "[txtBuffH] 01", "[txtBuffM] 59");
         Assert.Equal(3, PaymentManager.instance.buffCoin);
         Assert.Equal(3, MobileAds.Shown.Count);
         Assert.Equal(3, DataManager.instance.myAssets.ADScount);
@@ -194,20 +193,20 @@ public class LobbyTests
     public void FreeJewelGiftComesBackEveryThreeHours()
     {
         Game.ToLobby();
-        Has(Game.Do("UIManager.OnFreeJewelPopup"), "[PopupUI] isFreeJewel");
-        Has(Game.Do("UIManager.OnFreeJewelStart"), "jewel 105", "[txtJewelH] 02", "[txtJewelM] 59");
+        Has(Game.Do("tap imgJewelReady"), "[PopupUI] isFreeJewel");
+        Has(Game.Do("tap btnFreeJewelStart"), "jewel 105", "[txtJewelH] 02", "[txtJewelM] 59");
         Has(Pass(10790), "[txtJewelH] 00", "[txtJewelM] 00");
         string s = Pass(10);
         Assert.DoesNotContain("[txtJewelH]", s);
-        Game.Do("UIManager.OnFreeJewelPopup");
-        Has(Game.Do("UIManager.OnFreeJewelStart"), "jewel 110", "[txtJewelH] 02");
+        Game.Do("tap imgJewelReady");
+        Has(Game.Do("tap btnFreeJewelStart"), "jewel 110", "[txtJewelH] 02");
     }
 
     [Fact]
     public void CoinBuffTriplesCoinsForTwoHoursWithACountdown()
     {
         Game.ToLobby();
-        Has(Game.Do("UIManager.OnBuffCoinStart"), "[txtBuffH] 01", "[txtBuffM] 59");
+        Has(Game.Do("tap imgBuffReady"), "[txtBuffH] 01", "[txtBuffM] 59");
         Assert.Equal(3, PaymentManager.instance.buffCoin);
         Has(Pass(3600), "[txtBuffH] 00", "[txtBuffM] 59");
         Assert.DoesNotContain("[txtBuffH]", Pass(3600));
@@ -215,6 +214,25 @@ public class LobbyTests
     }
 
     // ---------------------------------------------------------------- rules
+
+    // A typed line reaches only what a player can: no handler by name, no message the engine does not
+    // deliver, no button that is hidden or off (buy without the agreement, an unfinished quest's
+    // reward, the gift while its countdown runs).
+    [Fact]
+    public void LinesReachOnlyTheButtonsAPlayerCanTap()
+    {
+        Game.ToLobby();
+        Game.Do("tap imgJewelReady");
+        string s = Game.Do("tap btnFreeJewelStart");
+        Has(s, "coin 5000  jewel 105  meat 15");
+        Game.Do("tap btnCoinPackage");
+        Game.Do("tap btnCoinPack0");
+        foreach (string line in new[] { "UIManager.OnJewelPackagePurchaseSuccess 0", "send UIManager OnJewelPackagePurchaseSuccess 0",
+                     "PaymentManager.JewelCountSave 1000", "DataManager.SaveUserStageClear 7", "tap btnAgreeBuy", "tap btnQuestReward0", "tap imgJewelReady" })
+            Has(Game.Do(line), "coin 5000  jewel 105  meat 15");
+        Assert.Contains("nothing to tap at btnAgreeBuy", Game.Do("tap btnAgreeBuy"));
+        Assert.Equal(0, DataManager.instance.myAssets.StageClear);
+    }
 
     // Time away, from a saved meat countdown m:s with 5 meat (4 a hour, 1 a 15 minutes, the rest
     // carried into the countdown; never past 15).
@@ -273,19 +291,19 @@ public class LobbyTests
     // Upgrades cost 100 (health, attack) or 200 (critical) coins a step; +10 and +50 are capped at
     // the steps left to the maximum, and only those are paid.
     [Theory]
-    [InlineData("Health", "1 0", "40", "4,000", "5000 /5000")]
-    [InlineData("Attack", "1", "18", "1,800", "1000 /1000")]
-    [InlineData("Critical", "0 0", "20", "4,000", "25 /30%")]
+    [InlineData("Health", "btnPlus50 btnPlus10", "40", "4,000", "5000 /5000")]
+    [InlineData("Attack", "btnPlus50", "18", "1,800", "1000 /1000")]
+    [InlineData("Critical", "btnPlus10 btnPlus10", "20", "4,000", "25 /30%")]
     public void UpgradeCostsPerStepAndIsCappedAtTheMaximum(string stat, string plus, string steps, string cost, string next)
     {
         Game.ToLobby();
-        Game.Do("PaymentManager.CoinCountSave 5000");
-        Game.Do("UIManager.OnShopBtn");
-        Game.Do("UIManager.OnLobbyUpgrade " + stat);
+        PaymentManager.instance.CoinCountSave(5000);
+        Game.Do("tap btnShop");
+        Game.Do("tap btnUp" + stat);
         string s = "";
-        foreach (string p in plus.Split(' ')) s = Game.Do("UIManager.OnUpgradePlusUp " + p);
+        foreach (string p in plus.Split(' ')) s = Game.Do("tap " + p);
         Has(s, "[txtUpgradeCount] " + steps, "[txtUseCoinUpgrade] " + cost, "[txtStatNext] " + next);
-        s = Game.Do("UIManager.OnUpgradeStat");
+        s = Game.Do("tap btnUpgradeOk");
         Has(s, "coin " + (10000 - int.Parse(cost, NumberStyles.AllowThousands)) + " ", next);
     }
 
@@ -294,7 +312,8 @@ public class LobbyTests
     public void MeatRefillsEveryFifteenMinutesUpToTheCap()
     {
         Game.ToLobby();
-        Has(Game.Do("PaymentManager.MeatCountDown 2"), "meat 13", "[txtMeatTime] 14:59");
+        PaymentManager.instance.MeatCountDown(2);
+        Has(Game.Do("frames 1"), "meat 13", "[txtMeatTime] 14:59");
         Has(Pass(900), "meat 14");
         Has(Pass(900), "meat 15", "[txtMeatTime] MAX");
         Has(Pass(900), "meat 15", "[txtMeatTime] MAX");
@@ -303,32 +322,33 @@ public class LobbyTests
     // Packages for jewels: 100 gives 400,000 coins, 200 gives 1,500,000 and 5 meat, any other price
     // 5,000,000 and 15 meat (meat never past 15).
     [Theory]
-    [InlineData(100, 405000, 5)]
-    [InlineData(200, 1505000, 10)]
-    [InlineData(300, 5005000, 15)]
-    public void PackageRewardsFollowThePrice(int price, int coin, int meat)
+    [InlineData(0, 100, 405000, 5)]
+    [InlineData(1, 200, 1505000, 10)]
+    [InlineData(2, 300, 5005000, 15)]
+    public void PackageRewardsFollowThePrice(int page, int price, int coin, int meat)
     {
         Game.ToLobby();
-        Game.Do("PaymentManager.JewelCountSave 200");
-        Game.Do("PaymentManager.MeatCountSave -10");
-        Game.Do("UIManager.OnCoinPackage");
-        Game.Do("UIManager.OnPackPurchaseMessage " + price);
-        Has(Game.Do("UIManager.OnPackPurchase"), $"coin {coin}  jewel {300 - price}  meat {meat}");
+        PaymentManager.instance.JewelCountSave(200);
+        PaymentManager.instance.MeatCountSave(-10);
+        Game.Do("tap btnCoinPackage");
+        Game.Do("tap btnCoinPack" + page);
+        Game.Do("togleAgree.isOn true");
+        Has(Game.Do("tap btnAgreeBuy"), $"coin {coin}  jewel {300 - price}  meat {meat}");
     }
 
     // In-app packs, once the store has been paid: each product its own coins, jewels and meat.
     [Theory]
-    [InlineData("jewelpack01", 335000, 200, 10)]
-    [InlineData("jewelpack03", 4505000, 600, 15)]
-    [InlineData("jewelpack05", 20005000, 1600, 15)]
-    public void PaidPackRewardsFollowTheProduct(string product, int coin, int jewel, int meat)
+    [InlineData(0, 335000, 200, 10)]
+    [InlineData(2, 4505000, 600, 15)]
+    [InlineData(4, 20005000, 1600, 15)]
+    public void PaidPackRewardsFollowTheProduct(int pack, int coin, int jewel, int meat)
     {
         Game.ToLobby();
-        Game.Do("PaymentManager.MeatCountSave -10");
+        PaymentManager.instance.MeatCountSave(-10);
         StandInStore.AnswerPaid = true;
-        try { Game.Do("UIManager.OnPackPurchaseInApp " + product); }
+        try { Game.Do("tap btnBuyJewelPack" + pack); }
         finally { StandInStore.AnswerPaid = false; }
-        Has(Game.Do("UIManager.OnJewelPackagePurchaseOk"), $"coin {coin}  jewel {jewel}  meat {meat}");
+        Has(Game.Do("tap btnPurchaseOk"), $"coin {coin}  jewel {jewel}  meat {meat}");
     }
 
     // The six save files hold exactly what the game holds, encrypted with its key (YOUR_AES_KEY).
@@ -336,7 +356,7 @@ public class LobbyTests
     public void SaveFilesHoldTheGameDataEncrypted()
     {
         string save = Game.ToLobby();
-        Game.Do("PaymentManager.CoinCountSave 1234");
+        PaymentManager.instance.CoinCountSave(1234);
         DataManager d = DataManager.instance;
         d.Enchant("Attack", 3);
         string dir = Path.Combine(save, ".CMReS2019Lannovel");

@@ -17,8 +17,8 @@ public class StageTests
     static string ToStage(string save = null)
     {
         Game.ToLobby(save);
-        Do("UIManager.OnStartPopup");
-        Do("UIManager.OnStartBtn");
+        Do("tap btnPlay");
+        Do("tap btnStageStart");
         return Do("wait 6");
     }
 
@@ -28,17 +28,21 @@ public class StageTests
     {
         for (int wave = 0; wave < 40; wave++)
         {
-            Do("StagePopupCtrl.OnClickWaveStart");
-            Do(Gm.BonusStage ? "wait 31" : "MobKillCountCtrl.MonsterCount 100");
+            Do("tap btnWaveStart");
+            if (Gm.BonusStage) Do("wait 31");
+            else Kills(100);
             Do("wait 1");
-            Do("StagePopupCtrl.OnClickResult");
+            Do("tap btnResult");
             if (at()) return;
             Next();
         }
         throw new Exception("never reached");
     }
 
-    static string Next() => Do("UIManager.OnNextStage") + Do("wait 6");
+    // Counts kills on the wave's kill counter (set up directly, as a test does).
+    static void Kills(int n) => GameObject.Find("UI_Ingame").GetComponent<MobKillCountCtrl>().MonsterCount(n);
+
+    static string Next() => Do("tap btnNextStage") + Do("wait 6");
 
     // The first live object named 0, 1 or 2 under the parent (pooled monsters are named so).
     static GameObject Mob(string parent = "DestroyStage")
@@ -77,7 +81,7 @@ public class StageTests
         string banner = ToStage();
         Assert.Contains("[txtWave] WAVE 1", banner);
         Assert.Contains("[StagePopup] isStart", banner);
-        string s = Do("StagePopupCtrl.OnClickWaveStart");
+        string s = Do("tap btnWaveStart");
         Assert.Contains("[txtTimerNum] 60", s);
         Assert.Contains("[txtMobCount] 20", s);
 
@@ -98,7 +102,7 @@ public class StageTests
     public void HitsRollDamageComboAndDropsAndThePlayerDiesOfMonstersShotsAndTraps()
     {
         ToStage();
-        Do("StagePopupCtrl.OnClickWaveStart");
+        Do("tap btnWaveStart");
         Do("send Player NormalColliderCheck 30");
         GameObject mob = Hit("collNormal0");
         (int d, bool crit) = LastDamage();
@@ -107,7 +111,7 @@ public class StageTests
         Assert.Contains("[txtCombo] 2", Do("frames 1"));
 
         // The special: the gauge starts full; the button empties it and its colliders hit.
-        Do("PlayerMovement.OnSkillSpAttack");
+        Do("tap btnEnergy");
         Assert.True(AfterImageEffectCtrl.instance.afterImgEffect); // its after-image trail runs
         Assert.Contains(Host.AllObjects, o => o.name.EndsWith("AfterImage"));
         Do("send Player SkillSpColliderCheck 1");
@@ -138,12 +142,12 @@ public class StageTests
     public void PickupsPayCoinsByStageAndHealPowerSpeedAndTime()
     {
         ToStage();
-        Do("StagePopupCtrl.OnClickWaveStart");
+        Do("tap btnWaveStart");
         Do("send trapTack_0_0 OnTriggerEnter Player");
         Assert.Contains("[txtChrHp] 1000/1000", Do("send itemMaxHp OnTriggerEnter Player"));
         PlayUntil(() => Gm.stageNum == 3 && Gm.waveStep > 3); // stage #4: boss minions do not end the wave
         Next();
-        Do("StagePopupCtrl.OnClickWaveStart");
+        Do("tap btnWaveStart");
         for (int i = 0; i < 3; i++) { Do("send trapTack_3_1 OnTriggerEnter Player"); Do("wait 1"); } // 700 HP
         Do("send Player Skill02ColliderCheck 100");
         string[] kinds = { "itemHp", "itemPw", "itemSp", "itemCl" };
@@ -176,19 +180,19 @@ public class StageTests
     public void TheLastStageEndsWithTheAllClearMessage()
     {
         Game.ToLobby();
-        Do("DataManager.SaveUserStageClear 7");
-        Assert.Contains("[txtStageCnt] #8 Stage", Do("UIManager.OnStartPopup"));
-        Do("UIManager.OnStartBtn");
+        DataManager.instance.SaveUserStageClear(7);
+        Assert.Contains("[txtStageCnt] #8 Stage", Do("tap btnPlay"));
+        Do("tap btnStageStart");
         Do("wait 6");
         PlayUntil(() => Gm.waveStep > 3);
         Next(); // the last boss
-        Do("StagePopupCtrl.OnClickWaveStart");
+        Do("tap btnWaveStart");
         Do("send Player Skill02ColliderCheck 100");
         for (int i = 0; i < 200 && !Gm.BossStageClear; i++) Do("send BOSSWastebasket(Clone) OnTriggerEnter collSkill02");
-        Do("StagePopupCtrl.OnClickResult");
+        Do("tap btnResult");
         Next();
         PlayUntil(() => Gm.BonusStageClear);
-        Assert.Contains("isAllClear", Do("UIManager.OnNextStage"));
+        Assert.Contains("isAllClear", Do("tap btnNextStage"));
         Assert.True(Gm.allStageClear);
     }
 
@@ -196,13 +200,13 @@ public class StageTests
     public void WaveEndsClearOrFailWithResultsRewardScoresRestartUpgradeProgressAndHome()
     {
         ToStage();
-        Do("StagePopupCtrl.OnClickWaveStart");
+        Do("tap btnWaveStart");
         Do("send Player Skill02ColliderCheck 100");
         string s = "";
         for (int i = 0; i < 100 && !s.Contains("isClear"); i++) s = Do("send DestroyStage/" + Mob().name + " OnTriggerEnter collSkill02");
         Assert.Contains("[StagePopup] isClear", s);
         long coins = PaymentManager.instance.totalSaveCoin;
-        s = Do("StagePopupCtrl.OnClickResult");
+        s = Do("tap btnResult");
         Assert.Contains("[PopupUI] isResult", s);
         Assert.Contains("[txtWaveResult] Wave 1", s);
         Assert.Contains("[txtRewardCoin] " + (100 + PopupUICtrl.instance.coin), s);
@@ -211,27 +215,27 @@ public class StageTests
         Assert.Equal(score, DataManager.instance.myAssets.TotalScore);
         Assert.Contains("[txtWave] WAVE 2", Next());
 
-        Do("StagePopupCtrl.OnClickWaveStart");
+        Do("tap btnWaveStart");
         GoogleMobileAds.Api.MobileAds.Shown.Clear();
         Assert.Contains("[StagePopup] isFail", Do("wait 61")); // time over
         Assert.Single(GoogleMobileAds.Api.MobileAds.Shown); // the game-over interstitial
-        Do("StagePopupCtrl.OnClickResult");
-        Assert.Contains("isUpgradeFail", Do("UIManager.OnUpgrade"));
-        Do("UIManager.OnLobbyUpgrade Attack");
-        Do("UIManager.OnUpgradeStat");
+        Do("tap btnResult");
+        Assert.Contains("isUpgradeFail", Do("tap btnResultUpgrade"));
+        Do("tap btnInUpAttack");
+        Do("tap btnUpgradeOk");
         Assert.True(DataManager.instance.myChr[0].Attack > 100);
         Assert.True(PaymentManager.instance.totalSaveCoin < coins);
         int meat = PaymentManager.instance.totalSaveMeat;
-        Do("UIManager.OnReStart");
+        Do("tap btnReStart");
         Assert.Contains("[txtWave] WAVE 1", Do("wait 2"));
         Assert.Equal(meat - 1, PaymentManager.instance.totalSaveMeat);
 
         PlayUntil(() => Gm.BonusStageClear);
         Assert.Contains("[txtStageNum] #2", Next());
         Assert.Equal(1, DataManager.instance.myAssets.StageClear);
-        Do("UIManager.OnInGameHome");
+        Do("tap btnInGameHome");
         Assert.Contains("scene Lobby", Do("wait 2"));
-        Assert.Contains("[txtStageCnt] #2 Stage", Do("UIManager.OnStartPopup"));
+        Assert.Contains("[txtStageCnt] #2 Stage", Do("tap btnPlay"));
     }
 
     [Fact]
@@ -240,7 +244,7 @@ public class StageTests
         ToStage();
         PlayUntil(() => Gm.stageNum == 3);
         Next();
-        Do("StagePopupCtrl.OnClickWaveStart");
+        Do("tap btnWaveStart");
         Do("send trapChaos_3_0 OnTriggerEnter Player"); // chaos: the stick works backwards
         Do("stick 1 0");
         float x = Player.transform.position.x;
@@ -249,9 +253,9 @@ public class StageTests
         Do("stick 0 0");
 
         PlayUntil(() => Gm.stageNum == 3 && Gm.waveStep > 3);
-        Assert.Contains("[txtBossCaution] WARNING! BOSS APPROACHING", Do("UIManager.OnNextStage"));
+        Assert.Contains("[txtBossCaution] WARNING! BOSS APPROACHING", Do("tap btnNextStage"));
         Assert.Contains("[txtWave] Boss Wave!!", Do("wait 6"));
-        string s = Do("StagePopupCtrl.OnClickWaveStart");
+        string s = Do("tap btnWaveStart");
         Assert.Contains("[txtMobCount] Boss!!", s);
         Assert.Contains("[txtTimerNum] 120", s);
         Assert.Contains("[txtBossHpInfo] 6000/6000", s);
@@ -272,10 +276,10 @@ public class StageTests
         Assert.True(Host.AllObjects.Count(o => o.name == "itemCoin(Clone)" && o.activeSelf && Vector3.Distance(o.transform.position, at) < 0.5f) >= 11);
         Assert.Contains("[StagePopup] isClear", Do("frames 1"));
         Assert.Null(GameObject.Find("bossHpBarGreen"));
-        Assert.Contains("[txtWaveResult] Boss Wave!!", Do("StagePopupCtrl.OnClickResult"));
+        Assert.Contains("[txtWaveResult] Boss Wave!!", Do("tap btnResult"));
 
         Assert.Contains("[txtWave] Bonus Wave!!", Next());
-        s = Do("StagePopupCtrl.OnClickWaveStart");
+        s = Do("tap btnWaveStart");
         Assert.Contains("[txtMobCount] Bonus!!", s);
         Do("wait 2");
         Do("send Player Skill02ColliderCheck 100");
@@ -287,7 +291,7 @@ public class StageTests
         Do("send " + (gold ? "GoldPig(Clone)" : "BonusCoin(Clone)") + " OnTriggerEnter Player");
         Assert.Equal(coins + (gold ? 20000 : 4), PaymentManager.instance.totalSaveCoin);
         Assert.Contains("[StagePopup] isClear", Do("wait 30"));
-        Assert.Contains("[txtWaveResult] Bonus Wave!!", Do("StagePopupCtrl.OnClickResult"));
+        Assert.Contains("[txtWaveResult] Bonus Wave!!", Do("tap btnResult"));
         Assert.Equal(4, DataManager.instance.myAssets.StageClear);
     }
 
@@ -295,18 +299,18 @@ public class StageTests
     public void PauseStopsTheWaveAndResumeOrClosingSettingsRunsIt()
     {
         ToStage();
-        Do("StagePopupCtrl.OnClickWaveStart");
+        Do("tap btnWaveStart");
         Do("wait 2");
-        Assert.Contains("[PopupUI] isPause", Do("UIManager.OnPause"));
+        Assert.Contains("[PopupUI] isPause", Do("tap btnPause"));
         int t = Num(Do("frames 1"), "txtTimerNum");
         Assert.Equal(t, Num(Do("wait 3"), "txtTimerNum"));
-        Assert.True(Num(Do("UIManager.OnResume") + Do("wait 2"), "txtTimerNum") <= t - 2);
+        Assert.True(Num(Do("tap btnResume") + Do("wait 2"), "txtTimerNum") <= t - 2);
 
-        t = Num(Do("UIManager.OnPause"), "txtTimerNum");
-        Assert.Contains("isSetting", Do("UIManager.OnSetting"));
+        t = Num(Do("tap btnPause"), "txtTimerNum");
+        Assert.Contains("isSetting", Do("tap btnPauseSetting"));
         Do("musicSlider.value 0.25");
         Assert.Equal(t, Num(Do("wait 1"), "txtTimerNum"));
-        Assert.Contains("isPauseOff", Do("UIManager.OnBtxXSettings"));
+        Assert.Contains("isPauseOff", Do("tap btnSettingsX"));
         Assert.Equal(0.25f, PlayerPrefs.GetFloat("saveMusicVol"));
         Assert.True(Num(Do("wait 2"), "txtTimerNum") < t);
     }
@@ -323,7 +327,7 @@ public class StageTests
     public void DamageRollsAndCrits(string coll, string animEvent, int times, int lo, int hi, int crit)
     {
         ToStage();
-        Do("StagePopupCtrl.OnClickWaveStart");
+        Do("tap btnWaveStart");
         Player.playerCrit = crit; // no upgrade reaches 0 or 100 (the data: 5 to 30)
         Do("send Player " + animEvent + " 30");
         int f = crit == 100 ? 2 : 1;
@@ -349,7 +353,7 @@ public class StageTests
         ToStage();
         PlayUntil(() => Gm.stageNum == 3 && Gm.waveStep > 3);
         Next();
-        Do("StagePopupCtrl.OnClickWaveStart");
+        Do("tap btnWaveStart");
         Player.playerCrit = 0; // rolls without crits (see DamageRollsAndCrits)
         Do("wait 5");
         Do("send Player NormalColliderCheck 100");
@@ -376,11 +380,11 @@ public class StageTests
     {
         ToStage();
         if (bonus) { PlayUntil(() => Gm.waveStep > 3); Next(); }
-        Do("StagePopupCtrl.OnClickWaveStart");
+        Do("tap btnWaveStart");
         for (int i = 0; i < 9; i++) { Do("send trapTack_0_0 OnTriggerEnter Player"); Do("wait 1"); } // 100 HP left
         GameObject tack = GameObject.Find("trapTack_0_0"), player = GameObject.Find("Player");
         foreach (string step in order.Split(", ")) // in one frame
-            if (step == "kill") GameObject.Find("UI_Ingame").GetComponent<MobKillCountCtrl>().MonsterCount(100);
+            if (step == "kill") Kills(100);
             else tack.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
         Assert.Contains("[StagePopup] " + result, Do("frames 1"));
     }

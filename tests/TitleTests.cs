@@ -14,7 +14,7 @@ public class TitleTests
         Assert.Equal(6, files.Length);
         Assert.All(files, f => Assert.DoesNotContain("{", File.ReadAllText(f)));
 
-        Game.Do("PaymentManager.CoinCountSave -1000");
+        PaymentManager.instance.CoinCountSave(-1000);
         Program.Quit();
         Game.ToLobby(save);
         Assert.Contains("coin 4000", Game.Do("frames 1"));
@@ -27,5 +27,7 @@ public class TitleTests
         string screen = Game.Do("wait 8");
         Assert.Contains("[missURL] Check the network connection and restart.", screen);
         Assert.DoesNotContain("TAP TO START", screen);
+        Assert.Contains("nothing to tap at btnTabToStart", Game.Do("tap btnTabToStart")); // hidden until the data loads
+        Assert.Equal("TitleSkip", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 }
