@@ -377,11 +377,12 @@ public static partial class Scenes
         Btn("btnJewelPackLeft", g, () => U.OnPackLeftArrow(1));
         Btn("btnJewelPackRight", g, () => U.OnPackRightArrow(1));
         int[] coinPack = { 100, 200, 300 }, jewelPack = { 5500, 11000, 33000, 55000, 110000 };
+        string[] products = { InAppPurchaser.productId1, InAppPurchaser.productId2, InAppPurchaser.productId3, InAppPurchaser.productId4, InAppPurchaser.productId5 };
         for (int i = 0; i < coinPack.Length; i++) { int price = coinPack[i]; Btn("btnCoinPack" + i, g, () => U.OnPackPurchaseMessage(price)); }
         for (int i = 0; i < jewelPack.Length; i++)
         {
             int price = jewelPack[i];
-            string product = "jewelpack0" + (i + 1);
+            string product = products[i];
             Btn("btnJewelPack" + i, g, () => U.OnPackPurchaseMessage(price));
             Btn("btnBuyJewelPack" + i, g, () => U.OnPackPurchaseInApp(product));
         }
