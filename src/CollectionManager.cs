@@ -30,6 +30,7 @@ public class CollectionManager : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
 
         DontDestroyOnLoad(gameObject);
@@ -37,6 +38,12 @@ public class CollectionManager : MonoBehaviour
 
     private void Start()
     {
+        // A copy that Awake destroyed sets nothing up.
+        if (instance != this)
+        {
+            return;
+        }
+
         acquire = popupAcquireCtrl.instance;
         payMgr = PaymentManager.instance;
         dataMgr = DataManager.instance;
@@ -123,7 +130,7 @@ public class CollectionManager : MonoBehaviour
                 {
                     // Claimed entries are shown uncovered with no new badge. Unclaimed ones keep
                     // the cover and badge but can be pressed.
-                    if (dataMgr.myCollection[j].Reward == 0)
+                    if (dataMgr.myCollection[i].Reward == 0)
                     {
                         collect[j].blackImg.enabled = false;
                         collect[j].btn.enabled = true;

@@ -815,9 +815,9 @@ public class DataManager : MonoBehaviour
             logList[i].totalJewel = jewel;
         }
         myLogListJson = JsonMapper.ToJson(logList);
-        this.LogListString = myTimeJson.ToString();
+        this.LogListString = myLogListJson.ToString();
         LogListString = AESWithJava.Con.Program.Encrypt(LogListString, AESKey);
-        File.WriteAllText(Application.persistentDataPath + "/.CMReS2019Lannovel/MST2019Lannovel.json", LogListString);
+        File.WriteAllText(Application.persistentDataPath + "/.CMReS2019Lannovel/MLL2019Lannovel.json", LogListString);
     }
 
 

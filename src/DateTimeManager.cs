@@ -109,7 +109,7 @@ public class DateTimeManager : MonoBehaviour {
             timeCallDay = 0;
         }
         
-        waitTimeHour = timeCall.Hours;
+        waitTimeHour = (int)timeCall.TotalHours;
         waitTimeMin = timeCall.Minutes;
         waitTimeSec = timeCall.Seconds;
 
@@ -206,15 +206,21 @@ public class DateTimeManager : MonoBehaviour {
         if (waitTimeMin > 0 ) {
             int meatMinAdd = 0;
 
-            // Example: 40 minutes away gives 40 / 15 = 2 meat, and 40 - 30 = 10 is stored as the
-            // minute counter.
+            // Example: 10 minutes left with 40 minutes away gives 40 / 15 = 2 meat, and the other
+            // 40 - 30 = 10 come off the counter: 10 - 10 = 0. Past zero it wraps and adds a meat.
             if (waitTimeMin > meatMaxMinute )
             {
                 //15분 이상 나갔다 왔을경우를 확인해야함
                 //15분 마다 1개씩 추가 및 남는건 현재 15분에서 뺀다.
                 meatMinAdd = waitTimeMin/meatMaxMinute;
 
-                meatCurrentTimeMinute = waitTimeMin - ( meatMaxMinute * meatMinAdd);
+                meatCurrentTimeMinute = meatCurrentTimeMinute - (waitTimeMin - ( meatMaxMinute * meatMinAdd));
+
+                if (meatCurrentTimeMinute < 0)
+                {
+                    meatCurrentTimeMinute = meatMaxMinute + meatCurrentTimeMinute;
+                    meatMinAdd = meatMinAdd + 1;
+                }
 
                 if (meatCurrentCnt < meatMaxCount)
                 {                    
@@ -263,9 +269,9 @@ public class DateTimeManager : MonoBehaviour {
                 meatCurrentTimeSecond = meatCurrentTimeSecond - waitTimeSec;
             }
 
-            // With no minute left to borrow, the cycle counts as finished: one meat is granted and
-            // both counters go to zero.
-            if ( CheckSec <= 0 && meatCurrentTimeMinute <= 0 )
+            // With no minute left to borrow and no seconds left, the cycle counts as finished: one
+            // meat is granted and both counters go to zero.
+            if ( meatCurrentTimeSecond <= 0 && meatCurrentTimeMinute <= 0 )
             {
                 //분도 0이고 초도 0
                 meatCurrentTimeMinute = 0;
@@ -312,11 +318,13 @@ public class DateTimeManager : MonoBehaviour {
             tempMin = freeJewelCurrTimeMinute - waitTimeMin;
             tempSec = freeJewelCurrTimeSecond - waitTimeSec;
 
-            // Hours never go below zero. The unclamped tempHour still decides whether minutes can
-            // borrow.
+            // Hours never go below zero; more hours away than left means the whole countdown has
+            // elapsed, so minutes and seconds go to zero too.
             if (tempHour < 0)
             {
                 tempHour = 0;
+                tempMin = 0;
+                tempSec = 0;
                 freeJewelCurrTimeHour = 0;
             }
             else
@@ -398,6 +406,8 @@ public class DateTimeManager : MonoBehaviour {
         if (tempHour < 0 )
         {
             tempHour = 0;
+            tempMin = 0;
+            tempSec = 0;
             freeBuffCurrTimeHour = 0;
         }
         else
@@ -772,7 +782,7 @@ public class DateTimeManager : MonoBehaviour {
     private void OnApplicationQuit()
     {
         //로드가 완료된 상황에서만 저장해야함
-        if (DataManager.instance.OnJsonLoad)
+        if (DataManager.instance.OnJsonLoad && GameManager.instance.isDateTimeSet)
         {
             //체크
             if (freeJewel)
@@ -816,7 +826,7 @@ public class DateTimeManager : MonoBehaviour {
     private void OnApplicationPause(bool pause)
     {
         //로드가 완료된 상황에서만 저장해야함
-        if (DataManager.instance.OnJsonLoad)
+        if (DataManager.instance.OnJsonLoad && GameManager.instance.isDateTimeSet)
         {
             if (pause == true)
             {
@@ -851,8 +861,7 @@ public class DateTimeManager : MonoBehaviour {
                                                     , freeBuffCurrTimeHour, freeBuffCurrTimeMinute, freeBuffCurrTimeSecond
                                                     , freeRouletteCurrTimeHour, freeRouletteCurrTimeMinute, freeRouletteCurrTimeSecond);
 
-                // Resuming only clears this flag. The timers are not caught up from the saved time
-                // here.
+                // Resuming catches the timers up from the time saved here.
                 isPaused = true;
             }
             else
@@ -860,6 +869,11 @@ public class DateTimeManager : MonoBehaviour {
                 if (isPaused == true)
                 {
                     isPaused = false;
+                    // The countdowns stood still in the background: they are stopped and caught up
+                    // again from the saved time.
+                    StopAllCoroutines();
+                    AppStartTime = DateTime.Now;
+                    SettingDateTimeManager();
                 }
             }
         }

@@ -65,7 +65,7 @@ public class FreeRouletteTimeCtrl : MonoBehaviour
         else
         {
             imgFreeRoulette.SetActive(false);
-            rawImgOnFreeRoulett.enabled = true;
+            rawImgOnFreeRoulett.enabled = false;
             for (int i = 0; i < txtFreeRouletteTimer.Length; i++)
             {
                 txtFreeRouletteTimer[i].enabled = true;

@@ -42,7 +42,8 @@ public class GameManager : MonoBehaviour
     public int rewardCoin;
 
     int lastStage = 7;
-    bool isDateTimeSet;
+    // DateTimeManager saves its countdowns on pause and quit only once they are set.
+    public bool isDateTimeSet;
     bool isFirstDie = true;
 
     void Awake()

@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Runs the wave countdown while gameMgr.waveState is true. The coroutine resumes at most once per
-/// frame, so subtracting Time.deltaTime keeps the count in real seconds.
+/// Runs the wave countdown while gameMgr.waveState is true. The coroutine resumes once per frame,
+/// so subtracting Time.deltaTime keeps the count in real seconds.
 /// </summary>
 public class WaveTimerCtrl : MonoBehaviour
 {
@@ -58,7 +58,7 @@ public class WaveTimerCtrl : MonoBehaviour
                 waveTimertxt.text = 0.ToString("N0");
                 imgEff.ScreenCautionEffect(false);
                 SoundManager.instance.ClockAudioStop();
-                StopCoroutine(InGameWaveTimeStart());
+                yield break;
             }
 
             if (gameMgr.mobKillMax || gameMgr.isBossDie)
@@ -76,10 +76,10 @@ public class WaveTimerCtrl : MonoBehaviour
                 waveTimertxt.text = clearTimer.ToString("N0");
                 imgEff.ScreenCautionEffect(false);
                 SoundManager.instance.ClockAudioStop();
-                StopCoroutine(InGameWaveTimeStart());
+                yield break;
             }
 
-            yield return new WaitForSeconds(0.01f);
+            yield return null;
         }
     }
 

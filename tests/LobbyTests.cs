@@ -75,6 +75,20 @@ public class LobbyTests
         Has(s, "meat 10", "[txtJewelH] 01", "[txtJewelM] 38", "[txtBuffH] 00", "[txtBuffM] 38");
         Assert.DoesNotContain("[txtRouletteH]", s);
         Assert.Equal(3, PaymentManager.instance.buffCoin);
+
+        // Back from the background 80 minutes later, the countdowns catch up.
+        Game.Do("send DateTimeManager OnApplicationPause true");
+        DataManager.instance.SaveQuitTimeSecond(DateTime.Now.AddMinutes(-80).ToString(CultureInfo.InvariantCulture));
+        s = Game.Do("send DateTimeManager OnApplicationPause false");
+        Has(s, "meat 15", "[txtJewelH] 00", "[txtJewelM] 18");
+        Assert.DoesNotContain("[txtBuffH]", s);
+        Has(Pass(60), "[txtJewelM] 17");
+
+        // Quitting at the title, before the lobby set the countdowns, keeps the saved ones.
+        Game.Boot(save);
+        Game.Do("wait 8");
+        Program.Quit();
+        Has(Relaunch(save, start => start), "[txtJewelH] 01", "[txtBuffH] 00");
     }
 
     [Fact]
@@ -239,10 +253,11 @@ public class LobbyTests
     [Theory]
     [InlineData(5, 10, 30, 2, 0, 0, "meat 13", "10:29")]
     [InlineData(14, 10, 30, 2, 0, 0, "meat 15", "MAX")]
-    [InlineData(5, 10, 30, 0, 40, 0, "meat 7", "10:29")]
+    [InlineData(5, 10, 30, 0, 40, 0, "meat 7", "00:29")]
     [InlineData(5, 5, 30, 0, 8, 0, "meat 6", "12:29")]
     [InlineData(5, 5, 30, 0, 3, 0, "meat 5", "02:29")]
     [InlineData(5, 3, 20, 0, 0, 45, "meat 5", "02:34")]
+    [InlineData(5, 1, 20, 0, 0, 45, "meat 5", "00:34")]
     public void MeatCatchesUpForTheTimeAway(int meat, int m, int s, int awayH, int awayM, int awayS, string balance, string countdown)
     {
         string screen = Relaunch(null, Ago(awayH, awayM, awayS), meat, m, s, 0, 0, 0, 0, 0, 0, 0, 0, 0);
@@ -256,8 +271,11 @@ public class LobbyTests
     [InlineData("Jewel", 0, 10, 20, 0, 0, 45, "00 09 34")]
     [InlineData("Jewel", 0, 0, 20, 0, 0, 45, null)]
     [InlineData("Jewel", 2, 50, 0, 4, 0, 0, null)]
+    [InlineData("Jewel", 2, 50, 0, 25, 0, 0, null)]
+    [InlineData("Jewel", 2, 30, 0, 3, 0, 0, null)]
     [InlineData("Buff", 1, 10, 0, 0, 25, 0, "00 45 00")]
     [InlineData("Buff", 0, 5, 0, 0, 10, 0, null)]
+    [InlineData("Buff", 1, 30, 0, 2, 0, 0, null)]
     [InlineData("Roulette", 0, 30, 0, 0, 10, 0, "00 20 00")]
     [InlineData("Roulette", 0, 30, 0, 1, 0, 0, null)]
     public void CountdownsCatchUpForTheTimeAway(string timer, int h, int m, int s, int awayH, int awayM, int awayS, string shown)

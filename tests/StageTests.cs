@@ -96,6 +96,14 @@ public class StageTests
         Do("send Player Skill02ColliderCheck 5");
         Hit("collSkill02");
         Assert.Contains("[txtMobCount] 19", Do("frames 1"));
+
+        // The countdown stops at the kill target, before the wave ends a beat later.
+        WaveTimerCtrl timer = GameObject.Find("txtTimerNum").GetComponent<WaveTimerCtrl>();
+        Kills(100);
+        Host.RunFrames(1);
+        float left = timer.clearTimer;
+        Host.RunFrames(1);
+        Assert.Equal(left, timer.clearTimer);
     }
 
     [Fact]
