@@ -97,7 +97,11 @@ public class EnergyBtnCtrl : MonoBehaviour
                 btnImage[1].enabled = false;
                 btnImage[2].enabled = false;
                 btnImage[3].enabled = true;
-                EnergyParticleCtrl.instance.EnergyParticleStart();
+                // Started once, so the full-gauge effect keeps playing.
+                if (!EnergyParticleCtrl.instance.egMax.activeSelf)
+                {
+                    EnergyParticleCtrl.instance.EnergyParticleStart();
+                }
                 break;
 
             }

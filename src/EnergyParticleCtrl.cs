@@ -58,7 +58,7 @@ public class EnergyParticleCtrl : MonoBehaviour
 
     /// <summary>
     /// This effect has no waveState check and no timer, so it stays until EnergyParticleStop.
-    /// EnergyCheck calls it every 0.1 s while the gauge is full, restarting it each time.
+    /// EnergyCheck calls it when the gauge fills while the effect is not shown.
     /// </summary>
     public void EnergyParticleStart()
     {

@@ -44,9 +44,10 @@ public class ForwardTransformCtrl : MonoBehaviour
                 skill02Collider.GetComponent<CapsuleCollider>().height += 3f;
             }
 
-            // After the fourth move the collider is hidden in the same step, with no wait.
+            // After the fourth move the collider stays there one more step, then is hidden.
             if (countTr == posCount)
             {
+                yield return new WaitForSeconds(0.2f);
                 countTr = 0;
                 skill02Collider.SetActive(false);
                 break;

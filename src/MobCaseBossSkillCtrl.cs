@@ -46,16 +46,16 @@ public class MobCaseBossSkillCtrl : MonoBehaviour
 
     private void OnTriggerEnter(Collider coll)
     {
-        // The random roll writes back into mobSkill01Dmg, which is also the lower bound, so the
-        // minimum can only rise with each trigger. Random.Range with ints excludes the max, e.g.
-        // (10, 20) gives 10 to 19.
-        mobMovement.mobSkill01Dmg = Random.Range(mobMovement.mobSkill01Dmg, mobMovement.mobSkill01MaxDmg);
+        // The roll lies between mobSkill01Dmg and mobSkill01MaxDmg. Random.Range with ints
+        // excludes the max, e.g. (10, 20) gives 10 to 19.
+        int skill01Dmg = Random.Range(mobMovement.mobSkill01Dmg, mobMovement.mobSkill01MaxDmg);
 
         if (coll.gameObject.CompareTag("PLAYER"))
         {
-            if (!player.invincibility && mobSkill01Coll.CompareTag("mobSkill01"))
+            // The skill hurts only while its collider is on.
+            if (!player.invincibility && mobSkill01Coll.activeSelf)
             {
-                player.playerCurrHp -= mobMovement.mobSkill01Dmg;
+                player.playerCurrHp -= skill01Dmg;
             }
         }
     }

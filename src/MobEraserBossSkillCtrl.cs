@@ -60,27 +60,26 @@ public class MobEraserBossSkillCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// Both damage rolls raise their own lower bound, as in the pencil-case boss.
+    /// Each skill's damage is rolled between its minimum and maximum, as in the pencil-case boss.
     /// </summary>
     private void OnTriggerEnter(Collider coll)
     {
-        mobMovement.mobSkill01Dmg = Random.Range(mobMovement.mobSkill01Dmg, mobMovement.mobSkill01MaxDmg);
-        mobMovement.mobSkill02Dmg = Random.Range(mobMovement.mobSkill02Dmg, mobMovement.mobSkill02MaxDmg);
+        int skill01Dmg = Random.Range(mobMovement.mobSkill01Dmg, mobMovement.mobSkill01MaxDmg);
+        int skill02Dmg = Random.Range(mobMovement.mobSkill02Dmg, mobMovement.mobSkill02MaxDmg);
         if (coll.gameObject.CompareTag("PLAYER"))
         {
             // Touching the player ends any dash from skill 1 right away.
             moveLeftTime = 0;
             if (!player.invincibility)
             {
-                // The colliders are found by these same tags, so both checks always pass and a hit
-                // deals the damage of both skills.
-                if (mobSkill01Coll.CompareTag("mobSkill01"))
+                // A skill hurts only while its collider is on.
+                if (mobSkill01Coll.activeSelf)
                 {
-                    player.playerCurrHp -= mobMovement.mobSkill01Dmg;
+                    player.playerCurrHp -= skill01Dmg;
                 }
-                if (mobSkill02Coll.CompareTag("mobSkill02"))
+                if (mobSkill02Coll.activeSelf)
                 {
-                    player.playerCurrHp -= mobMovement.mobSkill02Dmg;
+                    player.playerCurrHp -= skill02Dmg;
                 }
             }
         }

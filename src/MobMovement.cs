@@ -158,7 +158,8 @@ public class MobMovement : MonoBehaviour
 
     /// <summary>
     /// Re-evaluated every 0.2 s. Hit, then down, then casting override the distance result, with
-    /// casting winning.
+    /// casting winning. A down or casting monster is not sent back to trace, which would end those
+    /// states.
     /// </summary>
     IEnumerator CheckMonsterState()
     {
@@ -171,7 +172,7 @@ public class MobMovement : MonoBehaviour
                 monsterState = MonsterState.attack;
                 isAttacking = true;
             }
-            else if (dist <= traceDist && (!isAttacking))
+            else if (dist <= traceDist && (!isAttacking) && !isDown && !isCasting)
             {
                 monsterState = MonsterState.trace;
                 monsterAttackOff();
@@ -340,8 +341,8 @@ public class MobMovement : MonoBehaviour
         }
 
         // Invincibility is set only by monsterDownOn, so a knocked-down monster takes no hits
-        // until it gets up.
-        if (!mobInvincibility)
+        // until it gets up. A dying monster takes none either.
+        if (!mobInvincibility && !isDie)
         {
             if (coll.CompareTag("chrSkill01")
                 || coll.CompareTag("chrSkill02")
@@ -418,8 +419,8 @@ public class MobMovement : MonoBehaviour
                 comboText.TextPlay(1);
                 SoundManager.instance.MobHitingSoundPlay(transform.position);
 
-                // Further hits after death land while the collider stays on; MonsterDie turns off
-                // only the CapsuleCollider.
+                // MonsterDie sets isDie, so further hits before the monster returns to the pool
+                // are ignored and the death is handled once.
                 if (currHp <= 0)
                 {
                     if (isBoss)

@@ -191,8 +191,8 @@ public class StonePigCtrl : MonoBehaviour
             HitMaterialStart();
             Invoke("HitMaterialEnd", 0.1f);
 
-            // Death needs HP below zero. A hit that lands exactly on zero does not kill.
-            if (stonePigCurrHp < 0)
+            // Death needs HP at or below zero.
+            if (stonePigCurrHp <= 0)
             {
                 isDie = true;
                 StonePigDieAnimation();

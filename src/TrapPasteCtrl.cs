@@ -37,7 +37,7 @@ public class TrapPasteCtrl : MonoBehaviour
 
     private IEnumerator PasteStart()
     {
-        // 10 at 0.1 per step gives about 100 steps, at least one frame each.
+        // 10 at 0.1 per 0.1 s step gives 100 steps, 10 seconds.
         float time = pasteTime;
 
         // The loop also ends early if something else clears isPaste.
@@ -52,7 +52,7 @@ public class TrapPasteCtrl : MonoBehaviour
                 break;
             }
 
-            yield return new WaitForSeconds(0.01f);
+            yield return new WaitForSeconds(0.1f);
         }
     }
 

@@ -33,10 +33,10 @@ public static class Program
         "RandomTransformColliderStart", "ForwardTransformStart", "SkillCancel", "AttackSoundPlay", "AttackNormalSoundPlay",
         "AttackReadySoundPlay", "OnNormalAttackEffect", "OnSkill01AttackEffect", "OnSkill02AttackEffect", "OnSkillSpAttackEffect",
         "OnDashEffect", "OffSkill01Effect", "OffSkill02Effect", "OffSkillSpEffect", "monsterAttackOn", "monsterAttackOff",
-        "monsterDownOff", "monsterSkill01AttackOn", "monsterSkill01AttackOff", "monsterSkill02AttackOn", "monsterSkill02AttackOff",
+        "monsterDownOn", "monsterDownOff", "monsterSkill01AttackOn", "monsterSkill01AttackOff", "monsterSkill02AttackOn", "monsterSkill02AttackOff",
         "MonsterSoundPlay", "MonsterDieAnimationEnd", "BossSkillReadySoundPlay", "BossSkillReadySoundStop", "OnMobProjectile",
         "OnBossProjectile", "OnBossSkillProjectile", "MobEffectAttackStart", "MobEffectAttackStop", "MobStunEffectStart",
-        "AttackCastingOn", "AttackCastingOff", "Skill01CastingOff", "Skill02CastingOff"
+        "AttackCastingOn", "AttackCastingOff", "SkillCastingOff", "Skill01CastingOff", "Skill02CastingOff"
     };
 
     static int Main(string[] args)

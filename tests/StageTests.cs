@@ -127,6 +127,16 @@ public class StageTests
         Assert.True(LastDamage().dmg >= 3 * 100 + 272);
         Assert.Equal(0, EnergyBtnCtrl.instance.itemMax);
         Assert.Contains("[txtMobCount] 19", Do("frames 1")); // one-shot
+        Collider sp = GameObject.Find("collSkillSp0").GetComponent<Collider>();
+        mob = Mob(); // two killing blows in one step: one death, one kill
+        mob.SendMessage("OnTriggerEnter", sp);
+        mob.SendMessage("OnTriggerEnter", sp);
+        Assert.Contains("[txtMobCount] 18", Do("frames 1"));
+        mob = Mob(); // knocked down while chasing: down until its animation ends it
+        Do("send DestroyStage/" + mob.name + " monsterDownOn");
+        Do("wait 1");
+        Assert.True(mob.GetComponent<MobMovement>().mobInvincibility);
+        Do("send DestroyStage/" + mob.name + " monsterDownOff");
         Assert.Contains(Host.AllObjects, o => o.name == "itemCoin(Clone)" && o.activeSelf);
 
         // A monster's blow, a monster's shot, then tacks until the low-HP warning and death.
@@ -250,6 +260,14 @@ public class StageTests
     public void BossWaveBonusWaveAndStageTraps()
     {
         ToStage();
+        PlayUntil(() => Gm.stageNum == 2);
+        Next();
+        Do("tap btnWaveStart");
+        Do("send trapPaste_2_0 OnTriggerEnter Player"); // paste: slowed for 10 s
+        Do("wait 9");
+        Assert.True(Player.isPaste);
+        Do("wait 2");
+        Assert.False(Player.isPaste);
         PlayUntil(() => Gm.stageNum == 3);
         Next();
         Do("tap btnWaveStart");
@@ -273,11 +291,14 @@ public class StageTests
         Assert.InRange(Num(s, "txtBossHpInfo"), 6000 - 2 * 619, 6000 - 453);
         Assert.True(GameObject.Find("bossHpBarGreen").GetComponent<Image>().fillAmount < 1f);
         Assert.Equal(1f, GameObject.Find("bossHpBarRed").GetComponent<Image>().fillAmount);
+        MobMovement mm = GameObject.Find(boss).GetComponent<MobMovement>();
+        int hp = Num(Do("send " + boss + " OnTriggerEnter Player"), "txtChrHp");
+        Assert.InRange(hp, 1000 - 99, 1000 - 50); // a touch with the skill off: its blow alone
         Do("wait 10"); // the skill's cool-down
         Assert.True(GameObject.Find(boss).GetComponent<Animator>().GetBool("isSkill01"));
         Do("send " + boss + " monsterSkill01AttackOn");
-        Assert.True(Num(Do("send " + boss + " OnTriggerEnter Player"), "txtChrHp") <= 1000 - 80);
-        MobMovement mm = GameObject.Find(boss).GetComponent<MobMovement>();
+        Assert.InRange(Num(Do("send " + boss + " OnTriggerEnter Player"), "txtChrHp"), hp - 99 - 159, hp - 50 - 80);
+        Assert.Equal(80, mm.mobSkill01Dmg); // the roll leaves its range alone
         while (mm.currHp > 2 * 2 * 619) Do("send " + boss + " OnTriggerEnter collSkill02");
         while (mm.currHp > 0) mm.SendMessage("OnTriggerEnter", GameObject.Find("collSkill02").GetComponent<Collider>()); // as `send`, without its frames
         Vector3 at = mm.transform.position; // the drops: a coin and 10 more
@@ -301,6 +322,28 @@ public class StageTests
         Assert.Contains("[StagePopup] isClear", Do("wait 30"));
         Assert.Contains("[txtWaveResult] Bonus Wave!!", Do("tap btnResult"));
         Assert.Equal(4, DataManager.instance.myAssets.StageClear);
+    }
+
+    // The eraser boss: a touch hurts with its blow, and with a skill only while that skill's
+    // collider is on; the skills' damage rolls stay in their ranges.
+    [Fact]
+    public void EraserBossSkillsHurtOnlyWhileOn()
+    {
+        Game.ToLobby();
+        DataManager.instance.SaveUserStageClear(5);
+        Do("tap btnPlay");
+        Do("tap btnStageStart");
+        Do("wait 6");
+        PlayUntil(() => Gm.waveStep > 3);
+        Next();
+        Do("tap btnWaveStart");
+        const string boss = "BOSSChalkEraser(Clone)";
+        MobMovement mm = GameObject.Find(boss).GetComponent<MobMovement>();
+        int hp = Num(Do("send " + boss + " OnTriggerEnter Player"), "txtChrHp");
+        Assert.InRange(hp, 1000 - 119, 1000 - 70);
+        Do("send " + boss + " monsterSkill01AttackOn");
+        Assert.InRange(Num(Do("send " + boss + " OnTriggerEnter Player"), "txtChrHp"), hp - 119 - 159, hp - 70 - 80);
+        Assert.Equal((80, 120), (mm.mobSkill01Dmg, mm.mobSkill02Dmg));
     }
 
     [Fact]
