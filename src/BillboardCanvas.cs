@@ -12,11 +12,11 @@ public class BillboardCanvas : MonoBehaviour
    
     void Update()
     {
-        // Forward points opposite the camera's view and up along the camera's down. Only the
+        // Forward points along the camera's view and up along the camera's up. Only the
         // camera's rotation matters, not its position.
         transform.LookAt(transform.position
-            + cameraHUD.transform.rotation * Vector3.back,
-            cameraHUD.transform.rotation * Vector3.down);
+            + cameraHUD.transform.rotation * Vector3.forward,
+            cameraHUD.transform.rotation * Vector3.up);
     }
 
 }

@@ -116,8 +116,7 @@ public class CharacterSelectCtrl : MonoBehaviour
     public void CharacterSelectStop()
     {   //  캐릭터 선택 종료 , 모든 코루틴 멈춤
         UIManager.instance.isShop = false;
-        StopCoroutine(CharacterPossessCheck());
-        StopCoroutine(UICharacterSelectUpdate());
+        StopAllCoroutines();
     }
 
     /// <summary>

@@ -59,7 +59,7 @@ public class ChrHpInfo : MonoBehaviour
 
     public void ChrHpReset()
     {
-        StopCoroutine(PlayerHpInfo());
+        StopAllCoroutines();
     }
 
 }

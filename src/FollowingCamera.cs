@@ -137,7 +137,7 @@ public class FollowingCamera : MonoBehaviour
                 distanceUpAttacking = 2f;
             }
 
-            if (attackRotateCam == 10f && distanceUpAttacking == 2f)
+            if (attackRotateCam == 12f && distanceUpAttacking == 2f)
             {
                 break;
             }
@@ -149,7 +149,7 @@ public class FollowingCamera : MonoBehaviour
     public IEnumerator CameraNonAttackingAction()
     {
         while (GameManager.instance.waveClear || GameManager.instance.waveFail
-            || player.isAttacking == false || player.isSkill01Attacking == false || player.isSkill02Attacking == false || player.isSkillSpAttacking == false)
+            || player.isAttacking == false && player.isSkill01Attacking == false && player.isSkill02Attacking == false && player.isSkillSpAttacking == false)
         {
             // Eases back by the same steps until both values reach zero. From the caps, the tilt
             // takes 24 ticks.

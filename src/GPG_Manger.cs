@@ -96,8 +96,8 @@ public class GPG_Manger : MonoBehaviour
 
 
     /// <summary>
-    /// If the user is not authenticated, sign-in starts asynchronously. Its callback shows the
-    /// leaderboard UI again, calling Login first if sign-in failed.
+    /// If the user is not authenticated, sign-in starts asynchronously and its callback shows the
+    /// leaderboard UI, calling Login first if sign-in failed. Otherwise the UI shows at once.
     /// </summary>
     public void ShowLeaderBoardUI()
     {
@@ -108,6 +108,8 @@ public class GPG_Manger : MonoBehaviour
             {
                 if (success)
                 {
+                    isGGlog = true;
+                    UIManager.instance.OnGGLogCheck();
                     Social.ShowLeaderboardUI();
                 }
                 else
@@ -118,10 +120,10 @@ public class GPG_Manger : MonoBehaviour
                 }
             });
         }
-
-        // This runs right away, without waiting for the sign-in callback above. An unauthenticated
-        // call can therefore request the UI twice.
-        PlayGamesPlatform.Instance.ShowLeaderboardUI();
+        else
+        {
+            PlayGamesPlatform.Instance.ShowLeaderboardUI();
+        }
     }
 
 
@@ -185,8 +187,7 @@ public class GPG_Manger : MonoBehaviour
 
 
     /// <summary>
-    /// Follows the same flow as ShowLeaderBoardUI. The final call below runs without waiting for
-    /// the sign-in callback.
+    /// Follows the same flow as ShowLeaderBoardUI.
     /// </summary>
     public void ShowAchievementUI()
     {
@@ -197,6 +198,8 @@ public class GPG_Manger : MonoBehaviour
             {
                 if (success)
                 {
+                    isGGlog = true;
+                    UIManager.instance.OnGGLogCheck();
                     Social.ShowAchievementsUI();
                 }
                 else
@@ -207,9 +210,10 @@ public class GPG_Manger : MonoBehaviour
                 }
             });
         }
-
-
-        Social.ShowAchievementsUI();
+        else
+        {
+            Social.ShowAchievementsUI();
+        }
     }
 
     /// <summary>

@@ -98,12 +98,19 @@ public class SoundManager : MonoBehaviour
         else
         {
             Destroy(this.gameObject);
+            return;
         }
         DontDestroyOnLoad(this.gameObject);
     }
 
     void Start()
     {
+        // A copy that Awake destroyed sets up no sources and plays no music.
+        if (instance != this)
+        {
+            return;
+        }
+
         // The AudioSources are added at runtime, so these three objects must be assigned in the
         // inspector before Start runs.
         backgroundMusic = backgroundBgmObj.AddComponent<AudioSource>();
@@ -119,13 +126,13 @@ public class SoundManager : MonoBehaviour
         DontDestroyOnLoad(environmentSoundObj);
 
 
-        // PlayerPrefs.GetFloat returns 0 for a missing key, so many methods below that reread
-        // "saveSoundVol" give silence until a value has been saved once.
+        // PlayerPrefs.GetFloat returns 0 for a missing key, and many methods below reread
+        // "saveSoundVol" and "saveMusicVol", so a first run stores the defaults there.
         if (PlayerPrefs.HasKey("saveSoundVol")) { saveSoundVol = PlayerPrefs.GetFloat("saveSoundVol"); }
-        else { saveSoundVol = 1.0f; }
+        else { saveSoundVol = 1.0f; PlayerPrefs.SetFloat("saveSoundVol", saveSoundVol); }
 
         if (PlayerPrefs.HasKey("saveMusicVol")) { saveMusicVol = PlayerPrefs.GetFloat("saveMusicVol"); }
-        else { saveMusicVol = 1.0f; }
+        else { saveMusicVol = 1.0f; PlayerPrefs.SetFloat("saveMusicVol", saveMusicVol); }
 
 
         if (PlayerPrefs.HasKey("soundMute")) { soundMute = PlayerPrefs.GetString("soundMute"); }
@@ -137,14 +144,17 @@ public class SoundManager : MonoBehaviour
         isSfxMute = bool.Parse(soundMute);
         isBgmMute = bool.Parse(musicMute);
 
-        // The AudioSource mute is the inverse of the flag: the flag true means not muted.
+        // The AudioSource mute is the inverse of the flag: the flag true means not muted. The
+        // ambient loop goes with the effects, as in AudioEffectVolumCheck.
         if (isSfxMute == true)
         {
             uiButtonSound.mute = false;
+            environmentSound.mute = false;
         }
         else
         {
             uiButtonSound.mute = true;
+            environmentSound.mute = true;
         }
 
         if (isBgmMute == true)

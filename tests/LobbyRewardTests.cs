@@ -213,6 +213,8 @@ public class LobbyRewardTests
     public void SettingsAreSavedAppliedToTheAudioAndKeptAfterARestart()
     {
         string save = Game.ToLobby();
+        Game.Do("tap btnCredit"); // a first run: effects and music at full volume
+        Assert.Equal((1f, 1f), (SoundManager.instance.saveSoundVol, PopupUICtrl.instance.musicSlider.value));
         Game.Do("tap btnSetting");
         Game.Do("musicSlider.value 0.3");
         Game.Do("soundSlider.value 0.6");
@@ -228,6 +230,7 @@ public class LobbyRewardTests
         Assert.Equal(0.3f, Audio("BackgroundBgm").volume, 3);
         Assert.False(Audio("BackgroundBgm").mute);
         Assert.True(Audio("UIButtonSound").mute);
+        Assert.True(Audio("EnvironmentSound").mute); // the ambient loop goes with the effects
         PopupUICtrl p = PopupUICtrl.instance;
         Assert.Equal((0.3f, 0.6f, true, false), (p.musicSlider.value, p.soundSlider.value, p.musicToggle.isOn, p.soundToggle.isOn));
     }

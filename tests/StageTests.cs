@@ -92,6 +92,8 @@ public class StageTests
         s = Do("wait 1");
         Assert.True(Vector3.Distance(mob.transform.position, Player.transform.position) < before - 2f);
         Assert.InRange(Num(s, "txtTimerNum"), 57, 59);
+        Transform board = GameObject.Find("PlayerHudBoard").transform, cam = GameObject.FindWithTag("MainCamera").transform;
+        Assert.True(Vector3.Distance(board.up, cam.up) < 0.01f && Vector3.Distance(board.forward, cam.forward) < 0.01f); // the HP board faces the camera upright
 
         Do("send Player Skill02ColliderCheck 5");
         Hit("collSkill02");
