@@ -114,14 +114,14 @@ public class BonusStagePool : MonoBehaviour
                 {
                     int idx = UnityEngine.Random.Range(0, dropTr.Length);
                     // The int range gives a yaw from 0 to 359 degrees.
-                    int ranX = UnityEngine.Random.Range(0, 360);
+                    int ranYaw = UnityEngine.Random.Range(0, 360);
                     // Jitter of up to 0.5 units on X and Z around the drop point, with Y
                     // unchanged.
                     float ranXPos = UnityEngine.Random.Range(-0.5f, 0.5f);
                     float ranZPos = UnityEngine.Random.Range(-0.5f, 0.5f);
 
                     bonusMob[i].transform.position = dropTr[idx].position + new Vector3(ranXPos, 0, ranZPos);
-                    bonusMob[i].transform.rotation = Quaternion.Euler(0, ranX, 0);
+                    bonusMob[i].transform.rotation = Quaternion.Euler(0, ranYaw, 0);
                     bonusMob[i].SetActive(true);
                     break;
                 }

@@ -28,24 +28,24 @@ public class BossAppearCtrl : MonoBehaviour
     {
         // Stays 0 when the stage matches none of the three boss stages, so the first boss entry is
         // used.
-        int num = 0;
+        int bossIndex = 0;
         if (GameManager.instance.stageNum == GameManager.instance.PencilBossStageCount)
         {
-            num = 0;
+            bossIndex = 0;
 
         }
         else if (GameManager.instance.stageNum == GameManager.instance.EraserBossStageCount)
         {
-            num = 1;
+            bossIndex = 1;
         }
         else if (GameManager.instance.stageNum == GameManager.instance.WasteBossStageCount)
         {
-            num = 2;
+            bossIndex = 2;
         }
         // The three arrays share this index, so each needs entries for indices 0 to 2.
-        camTr.transform.position = bossCamPoint[num].position;
-        GameObject boss = Instantiate(bossPrefabs[num]);
-        boss.transform.position = bossAppearSpawnPoint[num].position;
+        camTr.transform.position = bossCamPoint[bossIndex].position;
+        GameObject boss = Instantiate(bossPrefabs[bossIndex]);
+        boss.transform.position = bossAppearSpawnPoint[bossIndex].position;
 
         imgScreenEff.enabled = true;
 

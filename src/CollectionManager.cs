@@ -120,13 +120,13 @@ public class CollectionManager : MonoBehaviour
         // Both lists are indexed up to either count, so they need the same length.
         for (int i = 0; i < collect.Count; i++)
         {
-            string s = dataMgr.myCollection[i].NAME.ToString();
+            string savedName = dataMgr.myCollection[i].NAME.ToString();
 
             for (int j = 0; j < num; j++)
             {
-                string ss = collect[j].mobName.ToString();
+                string slotName = collect[j].mobName.ToString();
 
-                if(s == ss)
+                if(savedName == slotName)
                 {
                     // Claimed entries are shown uncovered with no new badge. Unclaimed ones keep
                     // the cover and badge but can be pressed.

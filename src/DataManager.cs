@@ -110,19 +110,19 @@ public class DataManager : MonoBehaviour
     {
 
         //파일 체크전 데이터가 없으면 생성.
-        string MyAssetSeeds = Application.persistentDataPath + "/.CMReS2019Lannovel/UA2019Lannovel.json";
-        string TimeListSeeds = Application.persistentDataPath + "/.CMReS2019Lannovel/MST2019Lannovel.json";
-        string MyJsonStringSeeds = Application.persistentDataPath + "/.CMReS2019Lannovel/MCIF2019Lannovel.json";
-        string CollectionSeeds = Application.persistentDataPath + "/.CMReS2019Lannovel/CTL2019Lannovel.json";
-        string MyCollectionSeeds = Application.persistentDataPath + "/.CMReS2019Lannovel/MCTL2019Lannovel.json";
-        string MyQuestSeeds = Application.persistentDataPath + "/.CMReS2019Lannovel/MQL2019Lannovel.json";
+        string myAssetPath = Application.persistentDataPath + "/.CMReS2019Lannovel/UA2019Lannovel.json";
+        string timeListPath = Application.persistentDataPath + "/.CMReS2019Lannovel/MST2019Lannovel.json";
+        string myJsonStringPath = Application.persistentDataPath + "/.CMReS2019Lannovel/MCIF2019Lannovel.json";
+        string collectionPath = Application.persistentDataPath + "/.CMReS2019Lannovel/CTL2019Lannovel.json";
+        string myCollectionPath = Application.persistentDataPath + "/.CMReS2019Lannovel/MCTL2019Lannovel.json";
+        string myQuestPath = Application.persistentDataPath + "/.CMReS2019Lannovel/MQL2019Lannovel.json";
 
-        FileInfo myAssetFile = new FileInfo(MyAssetSeeds);
-        FileInfo timeListFile = new FileInfo(TimeListSeeds);
-        FileInfo myJsonStringFile = new FileInfo(MyJsonStringSeeds);
-        FileInfo collectionFile = new FileInfo(CollectionSeeds);
-        FileInfo myCollectionFile = new FileInfo(MyCollectionSeeds);
-        FileInfo myQuestFile = new FileInfo(MyQuestSeeds);
+        FileInfo myAssetFile = new FileInfo(myAssetPath);
+        FileInfo timeListFile = new FileInfo(timeListPath);
+        FileInfo myJsonStringFile = new FileInfo(myJsonStringPath);
+        FileInfo collectionFile = new FileInfo(collectionPath);
+        FileInfo myCollectionFile = new FileInfo(myCollectionPath);
+        FileInfo myQuestFile = new FileInfo(myQuestPath);
 
 
         //유저 데이터// 
@@ -558,11 +558,11 @@ public class DataManager : MonoBehaviour
         File.WriteAllText(Application.persistentDataPath + "/.CMReS2019Lannovel/UA2019Lannovel.json", MyAssetString);
     }
 
-    public void SaveQuestList(int array)
+    public void SaveQuestList(int questID)
     {
         for (int i = 0; i < questList.Count; i++)
         {
-            if (questList[i].QuestID == array)
+            if (questList[i].QuestID == questID)
             {
                 questList[i].QuestComplete = "Complete";
             }
@@ -641,11 +641,11 @@ public class DataManager : MonoBehaviour
         File.WriteAllText(Application.persistentDataPath + "/.CMReS2019Lannovel/MCTL2019Lannovel.json", MyCollectionString);
     }
 
-    public void SaveCollectionReward(int reward, int array)
+    public void SaveCollectionReward(int reward, int index)
     {
         for (int i = 0; i < myCollection.Count; i++)
         {
-            if(i == array)
+            if(i == index)
             {
                 myCollection[i].Reward = reward;
             }
@@ -752,20 +752,20 @@ public class DataManager : MonoBehaviour
         yield return null;
     }
 
-    void myParsingJsonCharacter(JsonData ID)
+    void myParsingJsonCharacter(JsonData characters)
     {
-        for (int i = 0; i < ID.Count; i++)
+        for (int i = 0; i < characters.Count; i++)
         {
-            string possessionNum = ID[i]["Possession"].ToString();
-            int healthNum = int.Parse(ID[i]["Health"].ToString());
-            int attackNum = int.Parse(ID[i]["Attack"].ToString());
-            int criticalNum = int.Parse(ID[i]["Critical"].ToString());
-            int priceCoinNum = int.Parse(ID[i]["PriceCoin"].ToString());
-            int priceJewelNum = int.Parse(ID[i]["PriceJewel"].ToString());
-            int maxHealthNum = int.Parse(ID[i]["MaxHealth"].ToString());
-            int maxAttackNum = int.Parse(ID[i]["MaxAttack"].ToString());
-            int maxCriticalNum = int.Parse(ID[i]["MaxCritical"].ToString());
-            string chrNameNum = ID[i]["ChrName"].ToString();
+            string possessionNum = characters[i]["Possession"].ToString();
+            int healthNum = int.Parse(characters[i]["Health"].ToString());
+            int attackNum = int.Parse(characters[i]["Attack"].ToString());
+            int criticalNum = int.Parse(characters[i]["Critical"].ToString());
+            int priceCoinNum = int.Parse(characters[i]["PriceCoin"].ToString());
+            int priceJewelNum = int.Parse(characters[i]["PriceJewel"].ToString());
+            int maxHealthNum = int.Parse(characters[i]["MaxHealth"].ToString());
+            int maxAttackNum = int.Parse(characters[i]["MaxAttack"].ToString());
+            int maxCriticalNum = int.Parse(characters[i]["MaxCritical"].ToString());
+            string chrNameNum = characters[i]["ChrName"].ToString();
 
 
             myChr.Add(new CharacterList(i, healthNum, attackNum,criticalNum, possessionNum, priceCoinNum, priceJewelNum,
@@ -832,14 +832,14 @@ public class DataManager : MonoBehaviour
         yield return null;
     }
 
-    void MobListParsing(JsonData ID)
+    void MobListParsing(JsonData mobs)
     {
-        for (int i = 0; i < ID.Count; i++)
+        for (int i = 0; i < mobs.Count; i++)
         {
-            int id = int.Parse(ID[i]["ID"].ToString());
-            string name = ID[i]["NAME"].ToString();
-            int health = int.Parse(ID[i]["HEALTH"].ToString());
-            int attack = int.Parse(ID[i]["ATTACK"].ToString());
+            int id = int.Parse(mobs[i]["ID"].ToString());
+            string name = mobs[i]["NAME"].ToString();
+            int health = int.Parse(mobs[i]["HEALTH"].ToString());
+            int attack = int.Parse(mobs[i]["ATTACK"].ToString());
             mobList.Add(new MonsterList(id, name, health, attack));
         }
     }

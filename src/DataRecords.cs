@@ -28,7 +28,7 @@ public class User
     public long BestCoin;
     public int ADScount; //광고 시청 카운팅 무료재화
 
-    public User(int id, long coin, int jewel, int meat, int totalScore, string timeSec, int killcnt, int comboBest, int selectID, int clear, int quest, int first, int cut, int stone, int gold, int comboCnt, long coinCnt, int adsCount)
+    public User(int id, long coin, int jewel, int meat, int totalScore, string timeSec, int killcnt, int comboQuest, int selectID, int clear, int quest, int first, int cut, int stone, int gold, int bestCombo, long bestCoin, int adsCount)
     {
         ID = id;
         Coin = coin;
@@ -37,7 +37,7 @@ public class User
         TotalScore = totalScore;
         QuitTimeSecond = timeSec;
         TotalKillCount = killcnt;
-        ComboQuest = comboBest;
+        ComboQuest = comboQuest;
         SelectionID = selectID;
 
         StageClear = clear;
@@ -48,8 +48,8 @@ public class User
         StonePigCnt = stone;
         GoldPigCnt = gold;
 
-        BestCombo = comboCnt;
-        BestCoin = coinCnt;
+        BestCombo = bestCombo;
+        BestCoin = bestCoin;
 
         ADScount = adsCount;
 

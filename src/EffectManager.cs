@@ -100,7 +100,7 @@ public class EffectManager : MonoBehaviour
 
     public void ComboEffectStart(int cnt) {
 
-        int chk = 0;
+        int tier = 0;
 
         // Combo tiers: 51–75 uses index 0, 76–100 uses 1, 101 and above uses 2, and 50 or less
         // shows nothing. This needs at least three combo prefabs. A lower tier stays on until
@@ -109,14 +109,14 @@ public class EffectManager : MonoBehaviour
         {
             if (cnt > 75)
             {
-                chk = 1;
+                tier = 1;
             }
             if (cnt > 100)
             {
-                chk = 2;
+                tier = 2;
             }
 
-            comboEffect[chk].SetActive(true);
+            comboEffect[tier].SetActive(true);
         }
         
 

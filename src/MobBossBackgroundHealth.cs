@@ -22,8 +22,8 @@ public class MobBossBackgroundHealth : MonoBehaviour
     public Text txtBossHpInfo;
     public Text txtBossName;
 
-    int bossMaxHp;
-    int bossCurrHp;
+    int barMaxHp;
+    int barCurrHp;
 
     // Use this for initialization
     void Start()
@@ -83,14 +83,14 @@ public class MobBossBackgroundHealth : MonoBehaviour
         {
             // Integer division. For example, mobHp 900 gives 300 per bar, so at currHp 750 green
             // shows (750 - 600) / 300 = 0.5.
-            bossMaxHp = (mobBoss.mobHp / 3);
+            barMaxHp = (mobBoss.mobHp / 3);
 
             //보스체력바 마지막
             if (imgBossHp[0].fillAmount >= 0)
             {
-                bossCurrHp = mobBoss.currHp - (mobBoss.mobHp / 3 * 2);
+                barCurrHp = mobBoss.currHp - (mobBoss.mobHp / 3 * 2);
 
-                imgBossHp[2].fillAmount = (float)bossCurrHp / bossMaxHp;
+                imgBossHp[2].fillAmount = (float)barCurrHp / barMaxHp;
                 if (imgBossHp[2].fillAmount < imgBossHpBlack[2].fillAmount)
                 {
                     // The black layer drops by 0.01 per loop and snaps to the coloured bar once it
@@ -98,7 +98,7 @@ public class MobBossBackgroundHealth : MonoBehaviour
                     imgBossHpBlack[2].fillAmount -= 0.01f;
                     if (imgBossHp[2].fillAmount >= imgBossHpBlack[2].fillAmount)
                     {
-                        imgBossHpBlack[2].fillAmount = (float)bossCurrHp / bossMaxHp;
+                        imgBossHpBlack[2].fillAmount = (float)barCurrHp / barMaxHp;
                     }
                 }
             }
@@ -106,15 +106,15 @@ public class MobBossBackgroundHealth : MonoBehaviour
             //보스체력바 중간
             if (imgBossHp[2].fillAmount <= 0)
             {
-                bossCurrHp = mobBoss.currHp - (mobBoss.mobHp / 3);
+                barCurrHp = mobBoss.currHp - (mobBoss.mobHp / 3);
 
-                imgBossHp[1].fillAmount = (float)bossCurrHp / bossMaxHp;
+                imgBossHp[1].fillAmount = (float)barCurrHp / barMaxHp;
                 if (imgBossHp[1].fillAmount < imgBossHpBlack[1].fillAmount)
                 {
                     imgBossHpBlack[1].fillAmount -= 0.01f;
                     if (imgBossHp[1].fillAmount >= imgBossHpBlack[1].fillAmount)
                     {
-                        imgBossHpBlack[1].fillAmount = (float)bossCurrHp / bossMaxHp;
+                        imgBossHpBlack[1].fillAmount = (float)barCurrHp / barMaxHp;
                     }
                 }
             }
@@ -122,15 +122,15 @@ public class MobBossBackgroundHealth : MonoBehaviour
             //보스체력바 첫번째바
             if (imgBossHp[1].fillAmount <= 0)
             {
-                bossCurrHp = mobBoss.currHp;
+                barCurrHp = mobBoss.currHp;
 
-                imgBossHp[0].fillAmount = (float)bossCurrHp / bossMaxHp;
+                imgBossHp[0].fillAmount = (float)barCurrHp / barMaxHp;
                 if (imgBossHp[0].fillAmount < imgBossHpBlack[0].fillAmount)
                 {
                     imgBossHpBlack[0].fillAmount -= 0.01f;
                     if (imgBossHp[0].fillAmount >= imgBossHpBlack[0].fillAmount)
                     {
-                        imgBossHpBlack[0].fillAmount = (float)bossCurrHp / bossMaxHp;
+                        imgBossHpBlack[0].fillAmount = (float)barCurrHp / barMaxHp;
                     }
                 }
 

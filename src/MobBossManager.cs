@@ -11,7 +11,7 @@ public class MobBossManager : MonoBehaviour
     public GameObject[] bossMonster;
     public Transform[] bossTr;
     public GameObject bossHpBar;
-    int stage;
+    int bossIndex;
     float leftTime;
 
     void Start()
@@ -37,20 +37,20 @@ public class MobBossManager : MonoBehaviour
             // the previous index.
             if (GameManager.instance.stageNum == GameManager.instance.PencilBossStageCount)
             {
-                stage = 0;
+                bossIndex = 0;
             }
             else if (GameManager.instance.stageNum == GameManager.instance.EraserBossStageCount)
             {
-                stage = 1;
+                bossIndex = 1;
             }
             else if (GameManager.instance.stageNum == GameManager.instance.WasteBossStageCount)
             {
-                stage = 2;
+                bossIndex = 2;
             }
             // The bar's children are switched on before the boss exists, because isBossDie is
             // still false at this point.
             BossHpBarCheck();
-            Instantiate(bossMonster[stage], bossTr[stage]);
+            Instantiate(bossMonster[bossIndex], bossTr[bossIndex]);
         }
         else
         {

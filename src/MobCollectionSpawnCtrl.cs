@@ -8,14 +8,14 @@ public class MobCollectionSpawnCtrl : MonoBehaviour
     public GameObject[] mobPrefabs;
 
     GameObject destroySpawn;
-    int array = 0;
+    int mobIndex = 0;
     string mobName;
 
     public void CollectionMobSpawn(int num)
     {
-        array = num;
+        mobIndex = num;
         // num indexes mobPrefabs directly, with no range check.
-        GameObject objMobSpawn = Instantiate(mobPrefabs[array]);
+        GameObject objMobSpawn = Instantiate(mobPrefabs[mobIndex]);
         objMobSpawn.name = "MobObjSpawnColl";
     }
 

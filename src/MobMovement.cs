@@ -307,22 +307,22 @@ public class MobMovement : MonoBehaviour
 
     public void BossAttackSoundPlay(int type)
     {
-        int boss01 = 0;
+        int bossIndex = 0;
 
         if(MobName == "BOSSPencilCase")
         {
-            boss01 = 0;
+            bossIndex = 0;
         }
         else if(MobName == "BOSSChalkEraser")
         {
-            boss01 = 1;
+            bossIndex = 1;
         }
         else if(MobName == "BOSSWastebasket")
         {
-            boss01 = 2;
+            bossIndex = 2;
         }
 
-        SoundManager.instance.MobBossAttackSoundPlay(type, boss01);
+        SoundManager.instance.MobBossAttackSoundPlay(type, bossIndex);
     }
 
 

@@ -365,12 +365,12 @@ public class MonsterPool : MonoBehaviour
         yield return new WaitForSeconds(createTimeBlack);
         
             int idx = UnityEngine.Random.Range(0, point.Length);
-            int blackCount = UnityEngine.Random.Range(0, 5);
+            int blackIndex = UnityEngine.Random.Range(0, blackMonsterCount);
 
-            if (!blackPools[blackCount].activeSelf)
+            if (!blackPools[blackIndex].activeSelf)
             {
-                blackPools[blackCount].transform.position = point[idx].position;
-                blackPools[blackCount].SetActive(true);
+                blackPools[blackIndex].transform.position = point[idx].position;
+                blackPools[blackIndex].SetActive(true);
             }
         SoundManager.instance.MobAttackSoundPlay(7);
         InGameUICtrl.instance.BlackMonsterDangerImageStart();

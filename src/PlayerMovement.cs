@@ -1005,7 +1005,7 @@ public class PlayerMovement : MonoBehaviour
     {
     }
     
-    public void ProjectileFire(int array)
+    public void ProjectileFire(int projectileIndex)
     {
         for (int i = 0; i < projectilePool.ChrProjectilePools.Count; ++i)
         {
@@ -1015,7 +1015,7 @@ public class PlayerMovement : MonoBehaviour
 
                 // Pooled objects are matched by name, so each projectile type must be named
                 // chrProjectile plus its index; the first inactive match is fired.
-                if (projectile.name == "chrProjectile" + array.ToString())
+                if (projectile.name == "chrProjectile" + projectileIndex.ToString())
                 {
                     projectile.transform.position = player.transform.position;
                     projectile.transform.rotation = player.transform.rotation;

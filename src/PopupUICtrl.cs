@@ -284,17 +284,17 @@ public class PopupUICtrl : MonoBehaviour
         int id = int.Parse(dataMgr.selectID);
 
         int myHP = dataMgr.myChr[id].Health;
-        int mySavedHP = dataMgr.myChr[id].MaxHealth;
+        int myMaxHP = dataMgr.myChr[id].MaxHealth;
 
         int myATT = dataMgr.myChr[id].Attack;
-        int mySavedAtt = dataMgr.myChr[id].MaxAttack;
+        int myMaxAtt = dataMgr.myChr[id].MaxAttack;
 
         int myCRIT = dataMgr.myChr[id].Critical;
-        int mySavedCri = dataMgr.myChr[id].MaxCritical;
+        int myMaxCri = dataMgr.myChr[id].MaxCritical;
 
         // At or above the max, the bar turns red, the icon greys out and the upgrade button is
         // disabled.
-        if (myHP >= mySavedHP)
+        if (myHP >= myMaxHP)
         {
             imgHpBar.color = Color.red;
             imgUpgrade[0].color = new Color(80 / 255f, 80 / 255f, 80 / 255f, 255f);
@@ -307,7 +307,7 @@ public class PopupUICtrl : MonoBehaviour
             btnUpgrade[0].enabled = true;
         }
 
-        if (myATT >= mySavedAtt)
+        if (myATT >= myMaxAtt)
         {
             imgAttBar.color = Color.red;
             imgUpgrade[1].color = new Color(80 / 255f, 80 / 255f, 80 / 255f, 255f);
@@ -320,7 +320,7 @@ public class PopupUICtrl : MonoBehaviour
             btnUpgrade[1].enabled = true;
         }
 
-        if (myCRIT >= mySavedCri)
+        if (myCRIT >= myMaxCri)
         {
             imgCritBar.color = Color.red;
             imgUpgrade[2].color = new Color(80 / 255f, 80 / 255f, 80 / 255f, 255f);
@@ -334,24 +334,24 @@ public class PopupUICtrl : MonoBehaviour
             btnUpgrade[2].enabled = true;
         }
 
-        txtHealth.text = myHP.ToString() + "/" + mySavedHP.ToString();
-        txtAttack.text = myATT.ToString() + "/" + mySavedAtt.ToString();
+        txtHealth.text = myHP.ToString() + "/" + myMaxHP.ToString();
+        txtAttack.text = myATT.ToString() + "/" + myMaxAtt.ToString();
         // Critical shows only a percentage, with no max.
         txtCritical.text = myCRIT.ToString() + "%";
 
-        inTxtHealth.text = myHP.ToString() + "/" + mySavedHP.ToString();
-        inTxtAttack.text = myATT.ToString() + "/" + mySavedAtt.ToString();
+        inTxtHealth.text = myHP.ToString() + "/" + myMaxHP.ToString();
+        inTxtAttack.text = myATT.ToString() + "/" + myMaxAtt.ToString();
         inTxtCritical.text = myCRIT.ToString() + "%";
 
         // The ratios fill the sliders, e.g. 30/120 gives 0.25. Max values must be nonzero, since
         // float division by 0 yields Infinity or NaN instead of throwing.
-        hpSlider.value = ((float)myHP / (float)mySavedHP);
-        attSlider.value = ((float)myATT / (float)mySavedAtt);
-        critSlider.value = ((float)myCRIT / (float)mySavedCri);
+        hpSlider.value = ((float)myHP / (float)myMaxHP);
+        attSlider.value = ((float)myATT / (float)myMaxAtt);
+        critSlider.value = ((float)myCRIT / (float)myMaxCri);
 
-        inHpSlider.value = ((float)myHP / (float)mySavedHP);
-        inAttSlider.value = ((float)myATT / (float)mySavedAtt);
-        inCritSlider.value = ((float)myCRIT / (float)mySavedCri);
+        inHpSlider.value = ((float)myHP / (float)myMaxHP);
+        inAttSlider.value = ((float)myATT / (float)myMaxAtt);
+        inCritSlider.value = ((float)myCRIT / (float)myMaxCri);
     }
 
     // UI코인값 ,붙이는 함수 Text & InputField

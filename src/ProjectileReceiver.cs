@@ -63,8 +63,8 @@ public class ProjectileReceiver : MonoBehaviour {
 
     public void OnMobProjectile(int value)
     {
-        int bossBulletCount = projectilePool.MobProjectilePools.Count;
-        for(int i = 0; i < bossBulletCount; i++)
+        int mobBulletCount = projectilePool.MobProjectilePools.Count;
+        for(int i = 0; i < mobBulletCount; i++)
         {
             // Names come from ProjectilePool as "mobProjectile" plus the prefab entry index, so
             // value picks the projectile type. The first idle match is used, and if none is idle

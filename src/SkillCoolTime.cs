@@ -49,11 +49,11 @@ public class SkillCoolTime : MonoBehaviour
             }
 
             // With coolTime 10 and 4 s left, fill is 0.6.
-            var img01 = 1f - (leftTime / coolTime);
+            var fill = 1f - (leftTime / coolTime);
 
             if (img)
             {
-                img.fillAmount = img01;
+                img.fillAmount = fill;
             }            
         }
     }

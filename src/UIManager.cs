@@ -130,9 +130,9 @@ public class UIManager : MonoBehaviour
         SoundManager.instance.OnSliderAudioPlay();
         // Meat is the play resource. At least one is needed to start; otherwise the meat popup
         // opens instead.
-        int stageCheck = PaymentManager.instance.totalSaveMeat;
+        int meatCount = PaymentManager.instance.totalSaveMeat;
 
-        if(stageCheck > 0)
+        if(meatCount > 0)
         {
             PopupUICtrl.instance.anim.SetTrigger("isStart");
             PopupUICtrl.instance.StartStageCheck();
@@ -183,9 +183,9 @@ public class UIManager : MonoBehaviour
         isReStart = true;
         TotalScoreManager.instance.TotalScoreReset();
 
-        int StageCheck = PaymentManager.instance.totalSaveMeat;
+        int meatCount = PaymentManager.instance.totalSaveMeat;
 
-        if (StageCheck > 0)
+        if (meatCount > 0)
         {
             PaymentManager.instance.MeatCountDown(1);
             // The result or pause popup may have left timeScale at 0. Invoke uses scaled time, so
@@ -805,20 +805,20 @@ public class UIManager : MonoBehaviour
 
     public void OnRouletteRewardOk()
     {
-        int reward = popupAcquireCtrl.instance.rouletteType;
+        int rewardType = popupAcquireCtrl.instance.rouletteType;
         // 0 grants coins, 1 jewels and 2 meat. Any other type grants nothing but still resets the
         // popup.
-        if (reward == 0)
+        if (rewardType == 0)
         {
             PaymentManager.instance.CoinCountSave(popupAcquireCtrl.instance.roulettReward);
         }
 
-        else if (reward == 1)
+        else if (rewardType == 1)
         {
             PaymentManager.instance.JewelCountSave(popupAcquireCtrl.instance.roulettReward);
         }
 
-        else if (reward == 2)
+        else if (rewardType == 2)
         {
             PaymentManager.instance.MeatCountSave(popupAcquireCtrl.instance.roulettReward);
         }

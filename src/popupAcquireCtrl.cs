@@ -26,7 +26,7 @@ public class popupAcquireCtrl : MonoBehaviour
     public Text txtUpgradeCount;
     public Button[] btnUpgradePlus;
     public Image[] imgUpgradeType;
-    int txtUpgradeCnt;
+    int upgradeCoinCost;
 
     public GameObject[] upgradeInfo;
     public GameObject[] chrIconObj;
@@ -129,12 +129,12 @@ public class popupAcquireCtrl : MonoBehaviour
     }
 
     //업그레이드 보상 팝업
-    public void OnUpgradePopup(int cnt)
+    public void OnUpgradePopup(int statType)
     {
-        // cnt selects the stat: 0 health, 1 attack, 2 critical. selectID must parse as an int
+        // statType selects the stat: 0 health, 1 attack, 2 critical. selectID must parse as an int
         // index into chrIconObj and myChr, and int.Parse throws otherwise.
-        imgUpgradeType[cnt].enabled = true;
-        upgradeInfo[cnt].SetActive(true);
+        imgUpgradeType[statType].enabled = true;
+        upgradeInfo[statType].SetActive(true);
         int ID = int.Parse(DataManager.instance.selectID);
         chrIconObj[ID].SetActive(true);
 
@@ -147,7 +147,7 @@ public class popupAcquireCtrl : MonoBehaviour
         
         int upgradeCount = PaymentManager.instance.upgradeCount;
 
-        if (cnt == 0)
+        if (statType == 0)
         {
             // Each health upgrade adds 100. Upgrades past max are returned to the count: HP 900,
             // max 1000, 3 upgrades gives 1200, and the excess 200 * 0.01 = 2 leaves 1. The plus
@@ -164,7 +164,7 @@ public class popupAcquireCtrl : MonoBehaviour
             }
             // upgradeCount is already capped when UpgradeCharacterCheck runs.
             PaymentManager.instance.UpgradeCharacterCheck("Health");
-            txtUpgradeCnt = PaymentManager.instance.totalUpgradeHp;
+            upgradeCoinCost = PaymentManager.instance.totalUpgradeHp;
 
             // Both sliders are fractions of max: current value and previewed value.
             sliderChrStatInfo[0].value = (float)chrHP / (float)chrMaxHP;
@@ -173,7 +173,7 @@ public class popupAcquireCtrl : MonoBehaviour
             chrStatInfo[0].text = chrHP + " /" + chrMaxHP;
             chrStatInfo[1].text = upgradeHP + " /" + chrMaxHP;
         }
-        else if (cnt == 1)
+        else if (statType == 1)
         {
             // Attack steps by 50, so excess * 0.02 converts back to counts. 480 + 2 * 50 = 580
             // against max 500 gives 80 * 0.02 = 1.6, truncated to 1, which leaves 1.
@@ -188,7 +188,7 @@ public class popupAcquireCtrl : MonoBehaviour
             }
 
             PaymentManager.instance.UpgradeCharacterCheck("Attack");
-            txtUpgradeCnt = PaymentManager.instance.totalUpgradeAtt;
+            upgradeCoinCost = PaymentManager.instance.totalUpgradeAtt;
 
             sliderChrStatInfo[0].value = (float)chrAttack / (float)chrMaxAttack;
             sliderChrStatInfo[1].value = (float)upgradeAttack / (float)chrMaxAttack;
@@ -196,7 +196,7 @@ public class popupAcquireCtrl : MonoBehaviour
             chrStatInfo[1].text = upgradeAttack + " /" + chrMaxAttack;
             
         }
-        else if (cnt == 2)
+        else if (statType == 2)
         {
             // Critical steps by 1, so the excess itself is the number of upgrades to return.
             int upgradeCritical = chrCritical + (upgradeCount);
@@ -209,7 +209,7 @@ public class popupAcquireCtrl : MonoBehaviour
             }
 
             PaymentManager.instance.UpgradeCharacterCheck("Critical");
-            txtUpgradeCnt = PaymentManager.instance.totalUpgradeCrit;
+            upgradeCoinCost = PaymentManager.instance.totalUpgradeCrit;
 
             sliderChrStatInfo[0].value = (float)chrCritical / (float)chrMaxCritical;
             sliderChrStatInfo[1].value = (float)upgradeCritical / (float)chrMaxCritical;
@@ -220,7 +220,7 @@ public class popupAcquireCtrl : MonoBehaviour
 
         txtUpgradeCount.text = PaymentManager.instance.upgradeCount.ToString();
 
-        txtUseCoinUpgrade.text = GetThousandCommaText(txtUpgradeCnt);
+        txtUseCoinUpgrade.text = GetThousandCommaText(upgradeCoinCost);
     }
 
     //룰렛 결과 팝업
@@ -267,9 +267,9 @@ public class popupAcquireCtrl : MonoBehaviour
     /// true enables every plus button and false disables them. Only the Button component changes,
     /// not the GameObject.
     /// </summary>
-    void ResetUpgradePlus(bool type)
+    void ResetUpgradePlus(bool enable)
     {
-        if (type)
+        if (enable)
         {
             for (int i = 0; i < btnUpgradePlus.Length; i++)
             {
@@ -374,9 +374,9 @@ public class popupAcquireCtrl : MonoBehaviour
     /// Checking the toggle enables and whitens every agree button. Unchecking falls back to
     /// ResetAgreement, which also forces the toggle off.
     /// </summary>
-    public void AgreeCheck(Toggle type)
+    public void AgreeCheck(Toggle toggle)
     {
-        if(type.isOn)
+        if(toggle.isOn)
         {         
             for(int i = 0; i < btnAgree.Length; i++)
             {
@@ -384,7 +384,7 @@ public class popupAcquireCtrl : MonoBehaviour
                 btnAgree[i].GetComponent<Button>().image.color = Color.white;
             }
         }
-        else if(!type.isOn)
+        else if(!toggle.isOn)
         {
             ResetAgreement();
         }
