@@ -107,7 +107,7 @@ public class ComboText : MonoBehaviour
         }
         if(comboTotalCount >= 100)
         {
-            player.playerComboPower = (int)(player.playerPower * 2);
+            player.playerComboPower = player.playerPower * 2;
             comboTxt.color = Color.red;
     
         }

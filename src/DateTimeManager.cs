@@ -887,9 +887,7 @@ public class DateTimeManager : MonoBehaviour {
     {
         // 3600 s is one hour of scaled play time. The report happens once per call to
         // StartCountGamer.
-        int sseedTime = 3600;
-
-        yield return new WaitForSeconds(sseedTime);
+        yield return new WaitForSeconds(3600);
         GPG_Manger.instance.YourOneHourPlay();
     }
 

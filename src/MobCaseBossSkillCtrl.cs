@@ -36,7 +36,7 @@ public class MobCaseBossSkillCtrl : MonoBehaviour
 
         // The first object tagged "mobSkill01" in the scene is used, so only one such collider
         // should exist while this boss lives.
-        mobSkill01Coll = GameObject.FindGameObjectWithTag("mobSkill01").gameObject;
+        mobSkill01Coll = GameObject.FindGameObjectWithTag("mobSkill01");
         mobSkill01Coll.SetActive(false);
         skill01coolOn = false;
         skill01LeftTime = skill01CoolTime;

@@ -658,10 +658,9 @@ public class PlayerMovement : MonoBehaviour
     {
         for (int i = 0; i < dataMgr.myChr.Count; i++)
         {
-            // SelectionID is parsed as an int, so a non-numeric value throws; with no matching ID
-            // the inspector defaults stay.
+            // With no character matching SelectionID the inspector defaults stay.
             if (dataMgr.myChr[i].ID == 
-                int.Parse(DataManager.instance.myAssets.SelectionID.ToString()))
+                DataManager.instance.myAssets.SelectionID)
             {
                 playerPower = dataMgr.myChr[i].Attack; 
                 playerMaxHp = dataMgr.myChr[i].Health;

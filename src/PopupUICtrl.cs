@@ -400,10 +400,9 @@ public class PopupUICtrl : MonoBehaviour
     public void StartStageCheck()
     {
         stageCheck = true;
-        int stagePlus = DataManager.instance.myAssets.StageClear;
         // count starts at the highest cleared stage, 0-based. The coroutine keeps this value as
         // its upper bound.
-        count = stagePlus;
+        count = DataManager.instance.myAssets.StageClear;
         StartCoroutine(StageSelectCheck(count));
     }
 

@@ -451,17 +451,15 @@ public class SoundManager : MonoBehaviour
             return;
         }
 
-        int iNameType = nameType;
-
         saveSoundVol = PlayerPrefs.GetFloat("saveSoundVol");
         GameObject bAttackSoundMgr = new GameObject("BossAttackSound");
         AudioSource bAttackSound = bAttackSoundMgr.AddComponent<AudioSource>();
 
-        bAttackSound.clip = BossMobAttackSounds[iNameType].BossSound[type];
+        bAttackSound.clip = BossMobAttackSounds[nameType].BossSound[type];
         bAttackSound.volume = saveSoundVol;
 
         bAttackSound.Play();
-        Destroy(bAttackSoundMgr, BossMobAttackSounds[iNameType].BossSound[type].length);
+        Destroy(bAttackSoundMgr, BossMobAttackSounds[nameType].BossSound[type].length);
     }
 
     public void MobProjectileSoundStart(int type)

@@ -96,7 +96,7 @@ public class StonePigCtrl : MonoBehaviour
             num = num * 2000;
         }
 
-        stonePigMaxHp= (int)(num);
+        stonePigMaxHp= num;
 
         stonePigCurrHp = stonePigMaxHp;
     }
@@ -127,7 +127,7 @@ public class StonePigCtrl : MonoBehaviour
             num = num * 500;
         }
 
-        stonePigMaxHp = (int)(num);
+        stonePigMaxHp = num;
 
         stonePigCurrHp = stonePigMaxHp;
 

@@ -35,8 +35,7 @@ public class TrapFanCtrl : MonoBehaviour
         {
             // Unity returns a value between the two bounds in either order, so this gives -0.2 to
             // -0.1.
-            float f = Random.Range(-0.1f, -0.2f);
-            fanSpeedz = f;
+            fanSpeedz = Random.Range(-0.1f, -0.2f);
         }
         else
         {
@@ -44,8 +43,7 @@ public class TrapFanCtrl : MonoBehaviour
         }
         if(fanBack)
         {
-            float f = Random.Range(0.1f, 0.2f);
-            fanSpeedz = f;
+            fanSpeedz = Random.Range(0.1f, 0.2f);
         }
         else if(!fanFront)
         {
@@ -55,13 +53,11 @@ public class TrapFanCtrl : MonoBehaviour
         // The sideways push is never zero: true gives +0.1 to +0.2, false gives -0.2 to -0.1.
         if (fanDirectionType)
         {
-            float f = Random.Range(0.1f, 0.2f);
-            fanSpeedx = f;
+            fanSpeedx = Random.Range(0.1f, 0.2f);
         }
         else
         {
-            float f = Random.Range(-0.1f, -0.2f);
-            fanSpeedx = f;
+            fanSpeedx = Random.Range(-0.1f, -0.2f);
         }
 
         if (!GameManager.instance.waveState)
@@ -109,10 +105,9 @@ public class TrapFanCtrl : MonoBehaviour
                 isFan = false;
                 anim.SetBool("isFan", false);
 
-                float time2 = Random.Range(5f, 10f);
                 // Schedules the next cycle 5 to 10 seconds later. The string must match the method
                 // name.
-                Invoke("StartFanCheck", time2);
+                Invoke("StartFanCheck", Random.Range(5f, 10f));
 
                 break;
             }
